@@ -1,0 +1,11 @@
+namespace Helpshift
+{
+	public interface IDexLoaderListener
+	{
+		
+		/// <summary>
+		/// Called when the Android dex loading has finished.
+		/// </summary>
+		void onDexLoaded();
+	}
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class PlayerSwitcherMerman : MonoBehaviour {
+
+    public Sprite[] bodySprites;
+    public Sprite[] armSprites;
+
+    GameObject arm;
+    
+
+
+	/// <summary>
+	/// The ActualPlayer index must be valid in both sprite arrays.
+	/// </summary>
+	void Start () {
+        var arm = armSprites[Global<PlayerState>.Instance.ActualPlayer];
+        this.arm = GameObject.Find("arm");
+        this.arm.GetComponent<SpriteRenderer>().sprite = arm;
+
+        var body = bodySprites[Global<PlayerState>.Instance.ActualPlayer];
+        GetComponent<SpriteRenderer>().sprite = body;
+	}        
+}
