@@ -124,7 +124,7 @@ public class AdviceList : SingletonBehaviour<AdviceList>
             // Parameters are translation keys too, for example "Fish" or "10".
             s = s.Replace("%s", Translate.String[param]);
         }
-        yield return StartCoroutine(MessageFacade.Instance.SetDialogue(gameObject, s, time: message.Time));
+        yield return StartCoroutine(MessageFacade.Instance.SetDialogue(gameObject, s, autoclose: message.Time));
         Message.Current = null;
     }
 

@@ -54,6 +54,7 @@ public class LoadingScreenTutorial : MonoBehaviour, ITranslatable
         // Restores the layout and clears the text for whatever uses this component next.
         TextComponent.alignment = TextAlignmentOptions.BottomLeft;
         TextComponent.text = string.Empty;
+        Complete = true;
         onComplete();
         yield break;
     }

@@ -112,7 +112,7 @@ public class MessageFacade : SingletonBehaviour<MessageFacade>
 	#endregion
 
 	#region Message
-    public IEnumerator SetDialogue(GameObject speaker, string newText, bool keep, bool thinking, float autoclose = WAIT_FOR_KEYS)
+    public IEnumerator SetDialogue(GameObject speaker, string newText, bool keep = false, bool thinking = false, float autoclose = WAIT_FOR_KEYS)
     {
         yield return 0;
         CanvasEnabled(false);
@@ -174,6 +174,11 @@ public class MessageFacade : SingletonBehaviour<MessageFacade>
 	#endregion
 
 	#region GlobalMessage
+    public IEnumerator SetGlobalMessage(string message)
+    {
+        return SetGlobalMessage(message, Color.white, 1f);
+    }
+
     public IEnumerator SetGlobalMessage(string message, Color color, float time)
     {
         CanvasEnabled(false);
@@ -200,7 +205,7 @@ public class MessageFacade : SingletonBehaviour<MessageFacade>
         yield return 0;
     }
 	
-    public IEnumerator UnsetGlobalMessage(float time)
+    public IEnumerator UnsetGlobalMessage(float time = 1f)
     {
         TextMeshProUGUI text = GlobalMessage.GetComponent<TextMeshProUGUI>();
         Color color = new Color(text.color.r, text.color.g, text.color.b, 0);

@@ -1,0 +1,7 @@
+public static class GlobalSwitches
+{
+	public enum SwitchId
+	{
+		KISSPRINCESS = 650
+	}
+}

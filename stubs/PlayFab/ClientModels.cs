@@ -1,0 +1,77 @@
+// Stand-in for the PlayFab SDK's PlayFab.ClientModels: the requests and results of the calls PlayfabManager makes.
+using System;
+using System.Collections.Generic;
+
+namespace PlayFab.ClientModels
+{
+    public enum UserDataPermission { Private, Public }
+
+    [Serializable]
+    public class UserDataRecord
+    {
+        public string Value;
+        public DateTime LastUpdated;
+        public UserDataPermission? Permission;
+    }
+
+    [Serializable]
+    public class UserFacebookInfo
+    {
+        public string FacebookId;
+        public string FullName;
+    }
+
+    [Serializable]
+    public class UserAccountInfo
+    {
+        public string PlayFabId;
+        public DateTime Created;
+        public UserFacebookInfo FacebookInfo;
+    }
+
+    public class LoginWithFacebookRequest
+    {
+        public string AccessToken;
+        public bool? CreateAccount;
+    }
+
+    public class LoginResult
+    {
+        public string PlayFabId;
+        public string SessionTicket;
+        public bool NewlyCreated;
+    }
+
+    public class GetAccountInfoRequest
+    {
+        public string PlayFabId;
+    }
+
+    public class GetAccountInfoResult
+    {
+        public UserAccountInfo AccountInfo;
+    }
+
+    public class GetUserDataRequest
+    {
+        public string PlayFabId;
+        public List<string> Keys;
+    }
+
+    public class GetUserDataResult
+    {
+        public Dictionary<string, UserDataRecord> Data;
+        public uint DataVersion;
+    }
+
+    public class UpdateUserDataRequest
+    {
+        public Dictionary<string, string> Data;
+        public List<string> KeysToRemove;
+    }
+
+    public class UpdateUserDataResult
+    {
+        public uint DataVersion;
+    }
+}

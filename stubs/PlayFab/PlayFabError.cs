@@ -1,0 +1,15 @@
+// Stand-in for the PlayFab SDK's PlayFab.PlayFabError.
+namespace PlayFab
+{
+    public class PlayFabError
+    {
+        public int HttpCode;
+        public string Error;
+        public string ErrorMessage;
+
+        public string GenerateErrorReport()
+        {
+            return Error + ": " + ErrorMessage;
+        }
+    }
+}

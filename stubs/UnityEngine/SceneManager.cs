@@ -1,0 +1,65 @@
+// Stand-in for Unity's UnityEngine.SceneManagement: scenes are builders that the host registers by name.
+using System;
+using System.Linq;
+
+namespace UnityEngine.SceneManagement
+{
+	public struct Scene
+	{
+		public string name { get; internal set; }
+		public int buildIndex { get; internal set; }
+		public bool IsValid() => name != null;
+	}
+
+	public enum LoadSceneMode { Single, Additive }
+
+	public static class SceneManager
+	{
+		static Scene active = new Scene { name = "", buildIndex = -1 };
+		static string pending;
+		static AsyncOperation pendingOperation;
+
+		public static event Action<Scene, Scene> activeSceneChanged;
+
+		public static Scene GetActiveScene() => active;
+
+		public static void LoadScene(string sceneName) { pending = sceneName; pendingOperation = null; }
+
+		public static AsyncOperation LoadSceneAsync(string sceneName)
+		{
+			pending = sceneName;
+			return pendingOperation = new AsyncOperation();
+		}
+
+		// Done at the end of the frame that asked, as Unity loads a scene before the next frame.
+		internal static void FinishLoad()
+		{
+			if (pending == null) return;
+			string name = pending;
+			var op = pendingOperation;
+			pending = null;
+			pendingOperation = null;
+			Load(name);
+			if (op != null) op.isDone = true;
+		}
+
+		public static void Load(string name)
+		{
+			foreach (var go in Engine.Objects.Where(g => g.transform.parent == null && !g.keep).ToList())
+				Object.DestroyImmediate(go);
+			var old = active;
+			active = new Scene { name = name, buildIndex = 0 };
+			Engine.Print("[scene] " + name);
+			if (Engine.Scenes.TryGetValue(name, out var build)) build();
+			else Engine.Print("[scene] " + name + " has no builder: an empty scene");
+			activeSceneChanged?.Invoke(old, active);
+		}
+
+		internal static void Reset()
+		{
+			active = new Scene { name = "", buildIndex = -1 };
+			pending = null;
+			activeSceneChanged = null;
+		}
+	}
+}

@@ -1,0 +1,132 @@
+// Stand-in for Unity's Transform: hierarchy, local and world position, rotation and scale composed through parents.
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum Space { World, Self }
+
+	public class Transform : Component, IEnumerable
+	{
+		Transform parentTransform;
+		internal readonly List<Transform> children = new List<Transform>();
+		Vector3 localPos;
+		Quaternion localRot = Quaternion.identity;
+		Vector3 localScl = Vector3.one;
+
+		protected Transform() { }
+
+		internal void TakeOver(Transform old)
+		{
+			localPos = old.localPos; localRot = old.localRot; localScl = old.localScl;
+			parentTransform = old.parentTransform;
+			if (parentTransform != null) parentTransform.children[parentTransform.children.IndexOf(old)] = this;
+			foreach (var c in old.children) { c.parentTransform = this; children.Add(c); }
+			old.children.Clear();
+		}
+
+		internal void CopyLocal(Transform from) { localPos = from.localPos; localRot = from.localRot; localScl = from.localScl; }
+
+		public Transform parent { get => parentTransform; set => SetParent(value, true); }
+		public Transform root => parentTransform == null ? this : parentTransform.root;
+
+		public void SetParent(Transform p, bool worldPositionStays = true)
+		{
+			Vector3 pos = position, scale = lossyScale;
+			Quaternion rot = rotation;
+			SetParentQuiet(p);
+			if (worldPositionStays)
+			{
+				position = pos;
+				rotation = rot;
+				var ps = p == null ? Vector3.one : p.lossyScale;
+				localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+			}
+			Engine.Refresh(gameObject);
+		}
+
+		internal void SetParentQuiet(Transform p)
+		{
+			parentTransform?.children.Remove(this);
+			parentTransform = p;
+			p?.children.Add(this);
+			if (p != null && p.gameObject.asset && !gameObject.asset) Engine.MakeAsset(gameObject);
+		}
+
+		static float Div(float a, float b) => b == 0 ? a : a / b;
+
+		public Vector3 localPosition { get => localPos; set => localPos = value; }
+		public Quaternion localRotation { get => localRot; set => localRot = value; }
+		public Vector3 localScale { get => localScl; set => localScl = value; }
+		public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
+
+		public Vector3 position
+		{
+			get => parentTransform == null ? localPos : parentTransform.TransformPoint(localPos);
+			set => localPos = parentTransform == null ? value : parentTransform.InverseTransformPoint(value);
+		}
+		public Quaternion rotation
+		{
+			get => parentTransform == null ? localRot : parentTransform.rotation * localRot;
+			set => localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
+		}
+		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+		public Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
+
+		public Vector3 right => rotation * Vector3.right;
+		public Vector3 up => rotation * Vector3.up;
+		public Vector3 forward => rotation * Vector3.forward;
+
+		public Vector3 TransformPoint(Vector3 p)
+		{
+			var local = localPos + localRot * Vector3.Scale(localScl, p);
+			return parentTransform == null ? local : parentTransform.TransformPoint(local);
+		}
+
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			var inParent = parentTransform == null ? p : parentTransform.InverseTransformPoint(p);
+			var v = Quaternion.Inverse(localRot) * (inParent - localPos);
+			return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
+		}
+
+		public void Translate(Vector3 v, Space relativeTo = Space.Self) => position += relativeTo == Space.Self ? rotation * v : v;
+		public void Rotate(Vector3 euler, Space relativeTo = Space.Self)
+		{
+			var q = Quaternion.Euler(euler);
+			if (relativeTo == Space.Self) localRot = localRot * q; else rotation = q * rotation;
+		}
+		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
+
+		public int childCount => children.Count;
+		public Transform GetChild(int index) => children[index];
+
+		public Transform Find(string path)
+		{
+			Transform t = this;
+			foreach (var part in path.Split('/'))
+			{
+				t = t.children.FirstOrDefault(c => c.name == part);
+				if (t == null) return null;
+			}
+			return t;
+		}
+		public Transform FindChild(string path) => Find(path);
+		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentTransform) if (t == p) return true; return false; }
+
+		List<Transform> Siblings => parentTransform?.children;
+		public int GetSiblingIndex() => Siblings?.IndexOf(this) ?? 0;
+		public void SetSiblingIndex(int index)
+		{
+			var s = Siblings;
+			if (s == null) return;
+			s.Remove(this);
+			s.Insert(Mathf.Clamp(index, 0, s.Count), this);
+		}
+		public void SetAsFirstSibling() => SetSiblingIndex(0);
+		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+
+		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
+	}
+}
