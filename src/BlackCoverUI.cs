@@ -33,7 +33,7 @@ public class BlackCoverUI : Cover {
 	{
 		transform.SetAsLastSibling(); 
 		float count = 0;
-		Color startColor = GetComponent<Renderer>().material.color;
+		Color startColor = image.color;
 		while (count < time)
 		{
 			image.color = Color.Lerp(startColor, color, count / time);

@@ -7,7 +7,7 @@ public class GlowingSprite : MonoBehaviour {
 	/// Hides the source renderer only after the glow fade ends. The sprite copy fades in over a
 	/// fixed 0.5 s alongside it.
 	/// </summary>
-	public IEnumerator EnableOn(SpriteRenderer renderer, float time, bool particles){
+	public IEnumerator EnableOn(SpriteRenderer renderer, float time, bool particles = true){
 		if(!particles){
 			StopParticles();
 		}

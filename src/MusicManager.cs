@@ -60,7 +60,8 @@ public class MusicManager : GlobalBehaviour<MusicManager>
 			return 0f;
 		options = Params.Default(options, new object[] { "volume", 1f, "pitch", 1f, "fade", false, "volumeDown", DefaultVolumeDown });
 
-		var source = gameObject.AddComponent<AudioSource>();
+		var source = FreeSource();
+		source.loop = false;
 		source.clip = clip;
 		source.volume = options.Get<float>("volume");
 		source.pitch = options.Get<float>("pitch");
@@ -68,8 +69,6 @@ public class MusicManager : GlobalBehaviour<MusicManager>
 
 		float pitch = Mathf.Abs(source.pitch) > 0.01f ? Mathf.Abs(source.pitch) : 1f;
 		float duration = clip.length / pitch;
-		Destroy(source, duration);
-
 		if (options.Get<bool>("fade"))
 			StartVolumeRoutine(Duck(MusicVolume * options.Get<float>("volumeDown"), duration));
 		return clip.length;
@@ -108,6 +107,16 @@ public class MusicManager : GlobalBehaviour<MusicManager>
 		if (group != null && group.audioMixer != null)
 			group.audioMixer.SetFloat(parameter, volume);
 		return volume;
+	}
+
+	// A sound source that is not playing, so sounds can overlap.
+	AudioSource FreeSource()
+	{
+		var music = MusicSource;
+		foreach (var source in GetComponents<AudioSource>())
+			if (source != music && !source.isPlaying)
+				return source;
+		return gameObject.AddComponent<AudioSource>();
 	}
 
 	void StartVolumeRoutine(IEnumerator routine)

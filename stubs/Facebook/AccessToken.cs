@@ -9,15 +9,13 @@ namespace Facebook.Unity
 
         public string TokenString { get; private set; }
         public string UserId { get; private set; }
-        public DateTime ExpirationTime { get; private set; }
 
-        static int issued;
+        internal static int issued;
 
         internal AccessToken(string userId, DateTime now)
         {
             UserId = userId;
             TokenString = "token-" + userId + "-" + (++issued);
-            ExpirationTime = now.AddDays(60);
         }
 
         /// <summary>The user a token was issued to, or null (what the service checks).</summary>

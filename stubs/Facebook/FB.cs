@@ -14,7 +14,7 @@ namespace Facebook.Unity
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void Init()
         {
-            Engine.Resetting += () => { IsInitialized = false; AccessToken.CurrentAccessToken = null; posts = 0; };
+            Engine.Resetting += () => { IsInitialized = false; AccessToken.CurrentAccessToken = null; AccessToken.issued = 0; posts = 0; };
         }
 
         public static bool IsInitialized { get; private set; }

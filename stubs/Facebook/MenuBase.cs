@@ -5,7 +5,7 @@ namespace Facebook.Unity.Example
 {
     public abstract class MenuBase : MonoBehaviour
     {
-        public string LastResponse { get; protected set; }
+        string LastResponse;
 
         protected abstract void GetGui();
 

@@ -1,31 +1,22 @@
-// Stand-in for the GameAnalytics SDK's GameAnalyticsSDK.GameAnalytics: progression events are recorded and printed, nothing is sent.
+// Stand-in for the GameAnalytics SDK's GameAnalyticsSDK.GameAnalytics: progression events are printed, nothing is sent.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace GameAnalyticsSDK
 {
     public static class GameAnalytics
     {
-        static readonly List<string> events = new List<string>();
-
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void Init()
         {
-            Engine.Resetting += () => { events.Clear(); Initialized = false; };
+            Engine.Resetting += () => initialized = false;
         }
 
-        public static bool Initialized { get; private set; }
-
-        /// <summary>The events sent so far, as "Status:p1:p2:p3[:score]".</summary>
-        public static IList<string> SentEvents
-        {
-            get { return events.AsReadOnly(); }
-        }
+        static bool initialized;
 
         public static void Initialize()
         {
-            Initialized = true;
+            initialized = true;
         }
 
         // The status is GAProgressionStatus, which the game's sources hold.
@@ -41,12 +32,11 @@ namespace GameAnalyticsSDK
 
         static void Record(string e)
         {
-            if (!Initialized)
+            if (!initialized)
             {
                 Debug.LogWarning("GameAnalytics is not initialized");
                 return;
             }
-            events.Add(e);
             Engine.Print("[analytics] " + e);
         }
     }

@@ -4,14 +4,11 @@ using System.Collections.Generic;
 
 namespace PlayFab.ClientModels
 {
-    public enum UserDataPermission { Private, Public }
-
     [Serializable]
     public class UserDataRecord
     {
         public string Value;
         public DateTime LastUpdated;
-        public UserDataPermission? Permission;
     }
 
     [Serializable]
@@ -38,13 +35,11 @@ namespace PlayFab.ClientModels
     public class LoginResult
     {
         public string PlayFabId;
-        public string SessionTicket;
         public bool NewlyCreated;
     }
 
     public class GetAccountInfoRequest
     {
-        public string PlayFabId;
     }
 
     public class GetAccountInfoResult
@@ -54,8 +49,6 @@ namespace PlayFab.ClientModels
 
     public class GetUserDataRequest
     {
-        public string PlayFabId;
-        public List<string> Keys;
     }
 
     public class GetUserDataResult
@@ -67,7 +60,6 @@ namespace PlayFab.ClientModels
     public class UpdateUserDataRequest
     {
         public Dictionary<string, string> Data;
-        public List<string> KeysToRemove;
     }
 
     public class UpdateUserDataResult

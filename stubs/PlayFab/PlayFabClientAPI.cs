@@ -67,7 +67,7 @@ namespace PlayFab
             session = account.PlayFabId;
             var name = Facebook.Unity.FB.UserName(facebookId);
             Engine.Print("[playfab] " + (created ? "new account; " : "") + "signed in as " + (name == null ? account.PlayFabId : name + " (" + account.PlayFabId + ")"));
-            Answer(new LoginResult { PlayFabId = account.PlayFabId, SessionTicket = account.PlayFabId + "-session", NewlyCreated = created }, resultCallback);
+            Answer(new LoginResult { PlayFabId = account.PlayFabId, NewlyCreated = created }, resultCallback);
         }
 
         public static void GetAccountInfo(GetAccountInfoRequest request, Action<GetAccountInfoResult> resultCallback, Action<PlayFabError> errorCallback)

@@ -3,7 +3,6 @@ namespace PlayFab
 {
     public class PlayFabError
     {
-        public int HttpCode;
         public string Error;
         public string ErrorMessage;
 

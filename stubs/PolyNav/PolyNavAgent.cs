@@ -19,7 +19,6 @@ public class PolyNavAgent : MonoBehaviour
             if (!map) map = FindObjectOfType<PolyNav2D>();
             return map;
         }
-        set { map = value; }
     }
 
     public bool hasPath

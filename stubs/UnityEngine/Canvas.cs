@@ -1,6 +1,4 @@
 // Stand-in for Unity's Canvas, CanvasGroup, RenderMode and RectTransformUtility (state and screen-point geometry; no rendering).
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
@@ -8,8 +6,6 @@ namespace UnityEngine
 	[RequireComponent(typeof(RectTransform))]
 	public sealed class Canvas : Behaviour
 	{
-		static readonly List<string> layerNames = new List<string> { "Default" };
-
 		[SerializeField] RenderMode m_RenderMode = RenderMode.ScreenSpaceOverlay;
 		[SerializeField] Camera m_Camera;
 		[SerializeField] int m_SortingOrder;
@@ -20,16 +16,7 @@ namespace UnityEngine
 		public Camera worldCamera { get => m_Camera; set => m_Camera = value; }
 		public int sortingOrder { get => overrideOrRoot.m_SortingOrder; set => m_SortingOrder = value; }
 		public int sortingLayerID { get => overrideOrRoot.m_SortingLayerID; set => m_SortingLayerID = value; }
-		public string sortingLayerName
-		{
-			get => m_SortingLayerID >= 0 && m_SortingLayerID < layerNames.Count ? layerNames[m_SortingLayerID] : "Default";
-			set
-			{
-				int id = layerNames.IndexOf(value ?? "Default");
-				if (id < 0) { layerNames.Add(value); id = layerNames.Count - 1; }
-				m_SortingLayerID = id;
-			}
-		}
+		public string sortingLayerName { get => SortingLayer.IDToName(sortingLayerID); set => m_SortingLayerID = SortingLayer.NameToID(value); }
 		public bool overrideSorting { get => m_OverrideSorting; set => m_OverrideSorting = value; }
 
 		public bool isRootCanvas => ParentCanvas == null;

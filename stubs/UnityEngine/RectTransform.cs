@@ -32,12 +32,6 @@ namespace UnityEngine
 			set { var r = AnchorReference + value; localPosition = new Vector3(r.x, r.y, localPosition.z); }
 		}
 
-		public Vector3 anchoredPosition3D
-		{
-			get { var a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
-			set { anchoredPosition = new Vector2(value.x, value.y); localPosition = new Vector3(localPosition.x, localPosition.y, value.z); }
-		}
-
 		public Vector2 anchorMin { get => m_AnchorMin; set => Change(() => m_AnchorMin = value); }
 		public Vector2 anchorMax { get => m_AnchorMax; set => Change(() => m_AnchorMax = value); }
 		public Vector2 pivot { get => m_Pivot; set => Change(() => m_Pivot = value); }
@@ -78,7 +72,7 @@ namespace UnityEngine
 		}
 
 		// Bottom-left, top-left, top-right, bottom-right.
-		public void GetLocalCorners(Vector3[] fourCornersArray)
+		void GetLocalCorners(Vector3[] fourCornersArray)
 		{
 			var r = rect;
 			fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0);

@@ -15,15 +15,7 @@ namespace UnityEngine.EventSystems
 
 	public class BaseEventData
 	{
-		public BaseEventData(EventSystem eventSystem) { currentInputModule = eventSystem; }
-		readonly EventSystem currentInputModule;
-		public bool used { get; private set; }
-		public void Use() => used = true;
-		public GameObject selectedObject
-		{
-			get => currentInputModule == null ? null : currentInputModule.currentSelectedGameObject;
-			set { if (currentInputModule != null) currentInputModule.SetSelectedGameObject(value, this); }
-		}
+		public BaseEventData(EventSystem eventSystem) { }
 	}
 
 	public class PointerEventData : BaseEventData
@@ -33,10 +25,7 @@ namespace UnityEngine.EventSystems
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public Vector2 position { get; set; }
 		public InputButton button { get; set; } = InputButton.Left;
-		public GameObject pointerEnter { get; set; }
 		public GameObject pointerPress { get; set; }
-		public RaycastResult pointerCurrentRaycast { get; set; }
-		public int clickCount { get; set; }
 	}
 
 	public struct RaycastResult
@@ -47,7 +36,6 @@ namespace UnityEngine.EventSystems
 		public int sortingLayer;
 		public int sortingOrder;
 		public Vector2 screenPosition;
-		public bool isValid => module != null && gameObject != null;
 		public override string ToString() => gameObject == null ? "" : gameObject.name;
 	}
 

@@ -8,13 +8,8 @@ namespace UnityEngine.EventSystems
 	{
 		static readonly List<EventSystem> systems = new List<EventSystem>();
 
-		public static EventSystem current
-		{
-			get => systems.Count > 0 ? systems[0] : null;
-			set { if (value == null) return; systems.Remove(value); systems.Insert(0, value); }
-		}
+		public static EventSystem current => systems.Count > 0 ? systems[0] : null;
 
-		[SerializeField] GameObject m_FirstSelected;
 		[SerializeField] bool m_sendNavigationEvents = true;
 		[System.NonSerialized] GameObject selected;
 		[System.NonSerialized] bool selecting;
@@ -22,7 +17,6 @@ namespace UnityEngine.EventSystems
 		[System.NonSerialized] List<GameObject> hovered = new List<GameObject>();
 
 		public bool sendNavigationEvents { get => m_sendNavigationEvents; set => m_sendNavigationEvents = value; }
-		public GameObject firstSelectedGameObject { get => m_FirstSelected; set => m_FirstSelected = value; }
 		public GameObject currentSelectedGameObject => selected;
 		public bool alreadySelecting => selecting;
 
@@ -31,12 +25,6 @@ namespace UnityEngine.EventSystems
 
 		protected override void OnEnable() { base.OnEnable(); systems.Add(this); }
 		protected override void OnDisable() { systems.Remove(this); base.OnDisable(); }
-
-		protected override void Start()
-		{
-			base.Start();
-			if (m_FirstSelected != null && selected == null) SetSelectedGameObject(m_FirstSelected);
-		}
 
 		public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
 
@@ -87,7 +75,6 @@ namespace UnityEngine.EventSystems
 			var results = new List<RaycastResult>();
 			RaycastAll(pointer, results);
 			var hit = results.Count > 0 ? results[0] : default;
-			pointer.pointerCurrentRaycast = hit;
 			var over = hit.gameObject;
 
 			// Enter/exit along the chain from the object under the pointer up to its root.
@@ -97,14 +84,12 @@ namespace UnityEngine.EventSystems
 				if (!chain.Contains(go)) { hovered.Remove(go); if (go != null) ExecuteEvents.Execute(go, pointer, ExecuteEvents.pointerExitHandler); }
 			for (int i = chain.Count - 1; i >= 0; i--)
 				if (!hovered.Contains(chain[i])) { hovered.Add(chain[i]); ExecuteEvents.Execute(chain[i], pointer, ExecuteEvents.pointerEnterHandler); }
-			pointer.pointerEnter = over;
 
 			if (Input.GetMouseButtonDown(0))
 			{
 				if (ExecuteEvents.GetEventHandler<ISelectHandler>(over) != selected) SetSelectedGameObject(null, pointer);
 				var press = ExecuteEvents.ExecuteHierarchy(over, pointer, ExecuteEvents.pointerDownHandler);
 				pointer.pointerPress = press ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
-				pointer.clickCount = 1;
 			}
 			if (Input.GetMouseButtonUp(0))
 			{

@@ -27,21 +27,28 @@ namespace UnityEngine.Events
 		internal void Invoke(object[] eventArgs)
 		{
 			if (callState == UnityEventCallState.Off || target == null || string.IsNullOrEmpty(methodName)) return;
-			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-			var methods = target.GetType().GetMethods(flags).Where(m => m.Name == methodName).ToList();
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			var methods = new List<MethodInfo>();
+			for (var t = target.GetType(); t != null; t = t.BaseType) methods.AddRange(t.GetMethods(flags).Where(m => m.Name == methodName));
 			bool hasFixed = argument != null || !ReferenceEquals(objectArgument, null);
 			if (hasFixed)
 			{
 				var m = methods.FirstOrDefault(x => x.GetParameters().Length == 1);
 				if (m == null) throw new MissingMethodException(target.GetType().Name, methodName);
-				m.Invoke(target, new[] { Convert(m.GetParameters()[0].ParameterType) });
+				Call(m, new[] { Convert(m.GetParameters()[0].ParameterType) });
 				return;
 			}
 			var dynamicCall = methods.FirstOrDefault(x => Matches(x.GetParameters(), eventArgs));
-			if (dynamicCall != null) { dynamicCall.Invoke(target, eventArgs); return; }
+			if (dynamicCall != null) { Call(dynamicCall, eventArgs); return; }
 			var plain = methods.FirstOrDefault(x => x.GetParameters().Length == 0);
 			if (plain == null) throw new MissingMethodException(target.GetType().Name, methodName);
-			plain.Invoke(target, null);
+			Call(plain, null);
+		}
+
+		void Call(MethodInfo m, object[] args)
+		{
+			try { m.Invoke(target, args); }
+			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
 		}
 
 		static bool Matches(ParameterInfo[] ps, object[] args)
@@ -72,9 +79,6 @@ namespace UnityEngine.Events
 		List<PersistentCall> Calls => m_PersistentCalls ?? (m_PersistentCalls = new List<PersistentCall>());
 		internal List<Delegate> Runtime => runtime.GetValue(this, _ => new List<Delegate>());
 
-		public int GetPersistentEventCount() => Calls.Count;
-		public Object GetPersistentTarget(int index) => Calls[index].target;
-		public string GetPersistentMethodName(int index) => Calls[index].methodName;
 		public void SetPersistentListenerState(int index, UnityEventCallState state)
 		{
 			if (index >= 0 && index < Calls.Count) Calls[index].callState = state;

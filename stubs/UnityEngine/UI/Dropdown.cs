@@ -11,23 +11,18 @@ namespace UnityEngine.UI
 		public class OptionData
 		{
 			[SerializeField] string m_Text;
-			[SerializeField] Sprite m_Image;
-			public OptionData() { }
 			public OptionData(string text) { m_Text = text; }
 			public string text { get => m_Text; set => m_Text = value; }
-			public Sprite image { get => m_Image; set => m_Image = value; }
 		}
 
 		[Serializable] public class DropdownEvent : UnityEvent<int> { }
 
 		[SerializeField] Text m_CaptionText;
-		[SerializeField] Image m_CaptionImage;
 		[SerializeField] List<OptionData> m_Options = new List<OptionData>();
 		[SerializeField] int m_Value;
 		[SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
 
 		public Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
-		public Image captionImage { get => m_CaptionImage; set { m_CaptionImage = value; RefreshShownValue(); } }
 		public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
 		public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
@@ -48,11 +43,6 @@ namespace UnityEngine.UI
 		{
 			var data = m_Options.Count > 0 ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)] : null;
 			if (m_CaptionText != null) m_CaptionText.text = data?.text ?? "";
-			if (m_CaptionImage != null)
-			{
-				m_CaptionImage.sprite = data?.image;
-				m_CaptionImage.enabled = m_CaptionImage.sprite != null;
-			}
 		}
 
 		public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }

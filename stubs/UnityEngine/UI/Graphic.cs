@@ -13,6 +13,7 @@ namespace UnityEngine.UI
 		public virtual Color color { get => m_Color; set => m_Color = value; }
 		public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
 		public RectTransform rectTransform => transform as RectTransform;
+		public Canvas canvas => Canvas.Of(transform);
 
 		// A screen point hits this graphic when it lies in its rect and inside every RectMask2D above it.
 		internal bool Hit(Vector2 screen, Canvas canvas)
@@ -58,7 +59,7 @@ namespace UnityEngine.UI
 				results.Add(new RaycastResult
 				{
 					gameObject = g.gameObject, module = this, depth = depth, screenPosition = screen,
-					sortingLayer = canvas.sortingLayerID, sortingOrder = canvas.sortingOrder,
+					sortingLayer = SortingLayer.GetLayerValueFromID(canvas.sortingLayerID), sortingOrder = canvas.sortingOrder,
 				});
 			}
 			for (int i = 0; i < t.childCount; i++) Walk(t.GetChild(i), canvas, screen, results, ref depth);

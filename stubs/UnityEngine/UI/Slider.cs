@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI.Slider (value within minValue..maxValue, wholeNumbers, onValueChanged; no dragging).
+// Stand-in for Unity's UnityEngine.UI.Slider (value within minValue..maxValue, onValueChanged; no dragging).
 using System;
 using UnityEngine.Events;
 
@@ -10,20 +10,17 @@ namespace UnityEngine.UI
 
 		[SerializeField] float m_MinValue;
 		[SerializeField] float m_MaxValue = 1;
-		[SerializeField] bool m_WholeNumbers;
 		[SerializeField] float m_Value;
 		[SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
 		public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, false); } }
 		public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, false); } }
-		public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value, false); } }
 		public float value { get => m_Value; set => Set(value, true); }
 		public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
 		void Set(float input, bool sendCallback)
 		{
 			float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-			if (m_WholeNumbers) v = Mathf.Round(v);
 			if (v == m_Value) return;
 			m_Value = v;
 			if (sendCallback) m_OnValueChanged.Invoke(v);

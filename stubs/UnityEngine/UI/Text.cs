@@ -71,7 +71,7 @@ namespace UnityEngine.UI
 		protected override void OnEnable() { base.OnEnable(); live.Add(this); Check(); }
 		protected override void OnDisable() { live.Remove(this); shown = null; base.OnDisable(); }
 
-		// Prints the text when it comes on screen or changes there (canvases above it enabled).
+		// Prints the text when it comes on screen or changes there (under a canvas, every canvas above it enabled).
 		void Check()
 		{
 			if (destroyedOrHidden) { shown = null; return; }
@@ -80,6 +80,6 @@ namespace UnityEngine.UI
 			Engine.Print("[screen] " + m_Text);
 		}
 
-		bool destroyedOrHidden => this == null || !isActiveAndEnabled || m_Text.Length == 0 || !Canvas.Shown(transform);
+		bool destroyedOrHidden => this == null || !isActiveAndEnabled || m_Text.Length == 0 || Canvas.Of(transform) == null || !Canvas.Shown(transform);
 	}
 }
