@@ -10,28 +10,9 @@ public static class IControl
 	public static bool MouseEnabled = true;
 	public static bool KeyboardEnabled = true;
 
-	// Each asked axis's raw value at the end of the last frame.
-	static readonly Dictionary<string, float> lastRaw = new Dictionary<string, float>();
-
-	[System.Runtime.CompilerServices.ModuleInitializer]
-	internal static void Init()
-	{
-		Engine.AfterFrame += RememberAxes;
-		Engine.Resetting += Reset;
-	}
-
-	static void RememberAxes()
-	{
-		foreach (var axis in new List<string>(lastRaw.Keys))
-			lastRaw[axis] = GetAxisRaw(axis);
-	}
-
-	static void Reset()
-	{
-		MouseEnabled = true;
-		KeyboardEnabled = true;
-		lastRaw.Clear();
-	}
+	// Each asked axis's raw value in the frame it was last read, and its value in the frame before.
+	static readonly Dictionary<string, KeyValuePair<int, float>> lastRaw = new Dictionary<string, KeyValuePair<int, float>>();
+	static readonly Dictionary<string, float> previousRaw = new Dictionary<string, float>();
 
 	public static Vector3 mousePosition
 	{
@@ -53,11 +34,14 @@ public static class IControl
 	/// </summary>
 	public static float GetAxisRawDown(string axis)
 	{
-		float last;
-		if (!lastRaw.TryGetValue(axis, out last))
-			lastRaw[axis] = last = 0f;
+		KeyValuePair<int, float> last;
 		float value = GetAxisRaw(axis);
-		return last == 0f ? value : 0f;
+		if (!lastRaw.TryGetValue(axis, out last) || last.Key != Time.frameCount)
+		{
+			previousRaw[axis] = lastRaw.ContainsKey(axis) && last.Key == Time.frameCount - 1 ? last.Value : 0f;
+			lastRaw[axis] = new KeyValuePair<int, float>(Time.frameCount, value);
+		}
+		return previousRaw[axis] == 0f ? value : 0f;
 	}
 
 	public static bool GetButtonDown(string button)

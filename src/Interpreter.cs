@@ -47,11 +47,6 @@ public class Interpreter : Global<Interpreter>
 	private InterpreterData data = new InterpreterData();
 	private STATE state = STATE.NONE;
 
-	[System.Runtime.CompilerServices.ModuleInitializer]
-	internal static void Init()
-	{
-		Engine.Resetting += () => StateChanged = null;
-	}
 
 	public STATE State
 	{

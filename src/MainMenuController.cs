@@ -9,11 +9,6 @@ public class MainMenuController : MonoBehaviour
 
 	public CrossPlatformMoviePlayer MoviePlayer;
 
-	[System.Runtime.CompilerServices.ModuleInitializer]
-	internal static void Init()
-	{
-		Engine.Resetting += () => SkipIntro = false;
-	}
 
 	void Start()
 	{

@@ -16,11 +16,6 @@ public class SaveGame
 	public PlayerState.PlayerData player_data;
 	public Interpreter.InterpreterData map_data;
 
-	[System.Runtime.CompilerServices.ModuleInitializer]
-	internal static void Init()
-	{
-		Engine.Resetting += () => Current = null;
-	}
 
 	public static bool Exists(string slot)
 	{

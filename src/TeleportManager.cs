@@ -10,11 +10,6 @@ public static class TeleportManager
 {
 	private static Params lastParams = new Params();
 
-	[System.Runtime.CompilerServices.ModuleInitializer]
-	internal static void Init()
-	{
-		Engine.Resetting += () => lastParams = new Params();
-	}
 
 	/// <summary>
 	/// A parameter of the last teleport, default when it had none.

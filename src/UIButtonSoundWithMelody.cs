@@ -13,11 +13,6 @@ public class UIButtonSoundWithMelody : UISound, ISelectHandler
 	static readonly int[] Melody = { 0, 2, 4, 7, 9, 12, 9, 7, 4, 2 };
 	static int note;
 
-	[System.Runtime.CompilerServices.ModuleInitializer]
-	internal static void InitMelody()
-	{
-		Engine.Resetting += () => note = 0;
-	}
 
 	/// <summary>
 	/// The pitch of the next UI sound; reading it moves the melody on by one note.

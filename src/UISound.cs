@@ -8,11 +8,6 @@ public class UISound : MonoBehaviour
 {
 	public static bool NoSound;
 
-	[System.Runtime.CompilerServices.ModuleInitializer]
-	internal static void Init()
-	{
-		Engine.Resetting += () => NoSound = false;
-	}
 
 	public void Play(SoundEffect sound)
 	{

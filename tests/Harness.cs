@@ -16,6 +16,11 @@ public abstract class Harness : IDisposable
 		Engine.Reset();
 		Engine.Output = output;
 		Engine.PrefsPath = prefs;
+		// The game's own statics live as long as the process, as in a player; each test starts them anew.
+		MainMenuController.SkipIntro = false;
+		SaveGame.Current = null;
+		UISound.NoSound = false;
+		IControl.MouseEnabled = IControl.KeyboardEnabled = true;
 		Scenes.Register();
 	}
 

@@ -24,7 +24,7 @@ namespace TMPro
         public string text
         {
             get { return m_text; }
-            set { m_text = value ?? ""; Check(); }
+            set { m_text = value ?? ""; }
         }
 
         public TextAlignmentOptions alignment
@@ -33,10 +33,10 @@ namespace TMPro
             set { m_textAlignment = value; }
         }
 
-        protected override void OnEnable() { base.OnEnable(); live.Add(this); Check(); }
+        protected override void OnEnable() { base.OnEnable(); live.Add(this); }
         protected override void OnDisable() { live.Remove(this); shown = null; base.OnDisable(); }
 
-        // Prints the text when it comes on screen or changes there (canvases above it enabled).
+        // At the end of a frame, prints the text if it came on screen or changed there (canvases above it enabled).
         void Check()
         {
             if (this == null || !isActiveAndEnabled || m_text.Length == 0 || !Canvas.Shown(transform)) { shown = null; return; }

@@ -13,7 +13,7 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static readonly List<(Object obj, float at)> doomed = new List<(Object, float)>();
 		static float fixedClock;
-		internal static bool BuildingAsset;
+		internal static bool BuildingAsset, BuildingScene;
 
 		public static TextWriter Output = Console.Out;
 		public static Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
@@ -56,9 +56,16 @@ namespace UnityEngine
 		}
 
 		// Brings messages in line with activity: Awake on first activation, OnEnable/OnDisable on changes.
+		// While a scene is built its objects wait, as in a loaded scene: fields first, then Awake.
+		internal static void AwakeScene()
+		{
+			BuildingScene = false;
+			foreach (var go in objects.ToList()) if (go.transform.parent == null) Refresh(go);
+		}
+
 		internal static void Refresh(GameObject go)
 		{
-			if (go.asset || go.destroyed) return;
+			if (go.asset || go.destroyed || BuildingScene) return;
 			foreach (var c in go.components.ToList())
 				if (c is MonoBehaviour mb) Refresh(mb);
 			if (!go.activeInHierarchy) Coroutines.Stop(c => c.owner.gameObject == go);
@@ -68,7 +75,7 @@ namespace UnityEngine
 		internal static void Refresh(MonoBehaviour mb)
 		{
 			var go = mb.gameObject;
-			if (go.asset || mb.destroyed) return;
+			if (go.asset || mb.destroyed || BuildingScene) return;
 			if (go.activeInHierarchy && !mb.awoken)
 			{
 				mb.awoken = true;

@@ -50,8 +50,13 @@ namespace UnityEngine.SceneManagement
 			var old = active;
 			active = new Scene { name = name, buildIndex = 0 };
 			Engine.Print("[scene] " + name);
-			if (Engine.Scenes.TryGetValue(name, out var build)) build();
-			else Engine.Print("[scene] " + name + " has no builder: an empty scene");
+			Engine.BuildingScene = true;
+			try
+			{
+				if (Engine.Scenes.TryGetValue(name, out var build)) build();
+				else Engine.Print("[scene] " + name + " has no builder: an empty scene");
+			}
+			finally { Engine.AwakeScene(); }
 			activeSceneChanged?.Invoke(old, active);
 		}
 

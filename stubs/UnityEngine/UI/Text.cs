@@ -31,7 +31,7 @@ namespace UnityEngine.UI
 		public virtual string text
 		{
 			get => m_Text;
-			set { m_Text = value ?? ""; Check(); }
+			set { m_Text = value ?? ""; }
 		}
 		public int fontSize { get => m_FontSize; set => m_FontSize = value; }
 		public TextAnchor alignment { get => m_Alignment; set => m_Alignment = value; }
@@ -68,10 +68,10 @@ namespace UnityEngine.UI
 			return lines;
 		}
 
-		protected override void OnEnable() { base.OnEnable(); live.Add(this); Check(); }
+		protected override void OnEnable() { base.OnEnable(); live.Add(this); }
 		protected override void OnDisable() { live.Remove(this); shown = null; base.OnDisable(); }
 
-		// Prints the text when it comes on screen or changes there (under a canvas, every canvas above it enabled).
+		// At the end of a frame, prints the text if it came on screen or changed there (under a canvas, every canvas above it enabled).
 		void Check()
 		{
 			if (destroyedOrHidden) { shown = null; return; }
