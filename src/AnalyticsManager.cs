@@ -12,7 +12,7 @@ public class AnalyticsManager : MonoBehaviour
     /// <summary>
     /// The store page where players leave a review.
     /// </summary>
-    public static string urlReview = "https://play.google.com/store/apps/details?id=com.example.adventure";
+    public static string urlReview = "https://store.example.com/adventure/review";
 
     void Awake()
     {

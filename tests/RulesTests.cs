@@ -115,4 +115,30 @@ public class RulesTests : Harness
 		Assert.Equal("Hola", table.String["hello"]);
 		Assert.Equal("Bye", table["bye"]);
 	}
+
+	[Fact]
+	public void AnEventRunsItsLastHoldingPageOrTheHeldItemsPage()
+	{
+		var character = new GameObject("character").AddComponent<XMLInterpreter>();
+		character.id = 7;
+		character.Script = new TextAsset("<event><page><eval op=\"V[1]=1\"/></page><page if=\"S[5]\"><eval op=\"V[1]=2\"/><eval op=\"_[1]=1\"/></page>" +
+			"<page item=\"3\"><eval op=\"V[1]=3\"/></page></event>");
+		character.StartCoroutine(character.StartEvent());
+		Engine.Run(0.1f);
+		Assert.Equal(1, interpreter.GetVariable(1));
+		Assert.Equal(Interpreter.STATE.NONE, interpreter.State);
+
+		interpreter.SetSwitch(5, 1);
+		character.StartCoroutine(character.StartEvent());
+		Engine.Run(0.1f);
+		Assert.Equal(2, interpreter.GetVariable(1));
+		Assert.Equal(1, Evaluator.EvalMember("_[1]", 7));
+
+		interpreter.SetItem(3);
+		Assert.True(character.CheckItemInHand());
+		character.StartCoroutine(character.StartEvent());
+		Engine.Run(0.1f);
+		Assert.Equal(3, interpreter.GetVariable(1));
+		Assert.Equal(-1, interpreter.GetItem());
+	}
 }
