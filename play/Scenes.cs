@@ -68,6 +68,8 @@ public static partial class Scenes
 	// The balloon icon over whoever the interpreter names.
 	static void Icons(GameObject root)
 	{
+		// Out of sight until it follows a subject, so its click box stays out of the way.
+		root.transform.position = new Vector3(0, 1000, 0);
 		root.AddComponent<global::Icons>();
 		var icon = Build.Sprite("Icon", root.transform, Vector3.zero, 0.5f, 0.5f, typeof(Animator), typeof(BoxCollider2D));
 		icon.GetComponent<SpriteRenderer>().sortingLayerName = "UI";

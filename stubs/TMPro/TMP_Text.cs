@@ -8,7 +8,7 @@ namespace TMPro
 {
     public abstract class TMP_Text : MaskableGraphic
     {
-        static readonly HashSet<TMP_Text> live = new HashSet<TMP_Text>();
+        static readonly List<TMP_Text> live = new List<TMP_Text>(); // in the order they came on
 
         [SerializeField, TextArea] string m_text = "";
         [SerializeField] TextAlignmentOptions m_textAlignment = TextAlignmentOptions.TopLeft;
@@ -33,7 +33,7 @@ namespace TMPro
             set { m_textAlignment = value; }
         }
 
-        protected override void OnEnable() { base.OnEnable(); live.Add(this); }
+        protected override void OnEnable() { base.OnEnable(); if (!live.Contains(this)) live.Add(this); }
         protected override void OnDisable() { live.Remove(this); shown = null; base.OnDisable(); }
 
         // At the end of a frame, prints the text if it came on screen or changed there (canvases above it enabled).

@@ -13,7 +13,7 @@ namespace UnityEngine.UI
 	public class Text : MaskableGraphic
 	{
 		const float CharWidth = 0.5f, LineHeight = 1.2f;
-		static readonly HashSet<Text> live = new HashSet<Text>();
+		static readonly List<Text> live = new List<Text>(); // in the order they came on
 
 		[SerializeField, TextArea] string m_Text = "";
 		[SerializeField] int m_FontSize = 14;
@@ -68,7 +68,7 @@ namespace UnityEngine.UI
 			return lines;
 		}
 
-		protected override void OnEnable() { base.OnEnable(); live.Add(this); }
+		protected override void OnEnable() { base.OnEnable(); if (!live.Contains(this)) live.Add(this); }
 		protected override void OnDisable() { live.Remove(this); shown = null; base.OnDisable(); }
 
 		// At the end of a frame, prints the text if it came on screen or changed there (under a canvas, every canvas above it enabled).
