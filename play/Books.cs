@@ -3,7 +3,7 @@ using UnityEngine;
 using BookColor = BooksMinigame.Book.BookColorTypes;
 
 // The books minigame: three piles of books below, three shelves above, each shelf wanting one colour.
-// A shelf opens only while the pile it stands on (its Condition) holds enough books.
+// A shelf opens only while the pile its Condition names holds at least MinBooks books.
 public static partial class Scenes
 {
 	[Scene("Books")]
