@@ -59,6 +59,14 @@ public class LoadingScreenTutorial : MonoBehaviour, ITranslatable
         yield break;
     }
 
+    /// <summary>
+    /// Called by iTween through the "onupdate" name string while the text scrolls up.
+    /// </summary>
+    void MoveGUIElement(Vector3 position)
+    {
+        TextComponent.transform.position = position;
+    }
+
     public bool Complete
     {
         // Only the presence of the key counts; its stored value is never read.
