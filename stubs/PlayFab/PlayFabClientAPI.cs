@@ -1,4 +1,4 @@
-// Stand-in for the PlayFab SDK's PlayFab.PlayFabClientAPI: an in-process service whose accounts and user data live in a file (PlayFabSettings); answers arrive at the end of the frame.
+// Stand-in for the PlayFab SDK's PlayFab.PlayFabClientAPI: an in-process service whose accounts and user data live in a file beside the PlayerPrefs file; answers arrive at the end of the frame.
 using System;
 using System.Collections.Generic;
 using PlayFab.ClientModels;
