@@ -12,6 +12,7 @@
 //                                             this one without object), run to its end
 //       <icon id="1" subject="Mushroom"/>     the balloon icon shown after the event (0: none;
 //                                             subject: this object without it, "player", or a name)
+//       <item id="2" add="1"/>                the player gets (or, negative, gives) that many of item 2
 //     </page>
 //     <page item="5">...</page>               runs when item 5 is held
 //   </event>
@@ -154,6 +155,13 @@ public class XMLInterpreter : InterpreterEvent
 					interpreter.IconID = (int?)command.Attribute("id") ?? 0;
 					string subject = (string)command.Attribute("subject");
 					interpreter.IconSubject = subject == "player" ? null : (subject ?? name);
+					break;
+				}
+			case "item":
+				{
+					var owned = Global<PlayerState>.Instance;
+					int item = (int)command.Attribute("id");
+					owned.SetItem(item, owned.GetItem(item) + ((int?)command.Attribute("add") ?? 1));
 					break;
 				}
 			default:

@@ -48,7 +48,7 @@ namespace UnityEngine.SceneManagement
 			foreach (var go in Engine.Objects.Where(g => g.transform.parent == null && !g.keep).ToList())
 				Object.DestroyImmediate(go);
 			var old = active;
-			active = new Scene { name = name, buildIndex = 0 };
+			active = new Scene { name = name, buildIndex = Engine.Scenes.Keys.ToList().IndexOf(name) };
 			Engine.Print("[scene] " + name);
 			Engine.BuildingScene = true;
 			try
