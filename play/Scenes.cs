@@ -71,7 +71,8 @@ public static partial class Scenes
 		// Out of sight until it follows a subject, so its click box stays out of the way.
 		root.transform.position = new Vector3(0, 1000, 0);
 		root.AddComponent<global::Icons>();
-		var icon = Build.Sprite("Icon", root.transform, Vector3.zero, 0.5f, 0.5f, typeof(Animator), typeof(BoxCollider2D));
+		root.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+		var icon = Build.Sprite("Icon", root.transform, Vector3.zero, 0.5f, 0.5f, typeof(Animator));
 		icon.GetComponent<SpriteRenderer>().sortingLayerName = "UI";
 	}
 

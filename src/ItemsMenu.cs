@@ -54,6 +54,9 @@ public class ItemsMenu : MonoBehaviour
 		openedFrame = Time.frameCount;
 
 		shown.Clear();
+		// The menu opens where the camera looks.
+		if (Camera.main != null)
+			transform.position = new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y, transform.position.z);
 		var owned = Global<PlayerState>.Instance;
 		foreach (var item in Items)
 		{

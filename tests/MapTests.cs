@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -24,7 +25,11 @@ public class MapTests : Harness
 	[Fact]
 	public void AHeldItemRunsTheCharactersItemPage()
 	{
-		Play("Middle", "wait 1", "click 6 -4.5", "wait 4", "press Submit", "wait 1", "ui OpenItems", "wait 0.5", "click 0 0", "wait 0.5");
+		Play("Middle", "wait 1", "click 6 -4.5", "wait 4", "press Submit", "wait 1", "ui OpenItems", "wait 0.5");
+		// The menu opens where the camera looks; the first owned item is at its origin.
+		var menu = GameObject.Find("Menu").transform.position;
+		Host.Run(FormattableString.Invariant($"click {menu.x} {menu.y}"));
+		Host.Run("wait 0.5");
 		Assert.Equal(0, Story.GetItem());
 		Assert.Equal("item0", GameObject.Find("ItemInHand").GetComponent<SpriteRenderer>().sprite.name);
 		Assert.False(GameObject.Find("Flower").GetComponent<Renderer>().enabled);
