@@ -74,7 +74,7 @@ public class SaveSyncManager : Global<SaveSyncManager> {
 
     /// <summary>
     /// The date and identity are stamped and flushed before the upload is built, so the uploaded
-    /// SaveSyncDate equals the local one. Keys missing locally are sent as null, which removes them remotely.
+    /// SaveSyncDate equals the local one. Keys missing locally are left out rather than sent empty.
     /// </summary>
     public void OverwriteRemoteSave()
     {
@@ -94,10 +94,6 @@ public class SaveSyncManager : Global<SaveSyncManager> {
             if (PlayerPrefs.HasKey(item))
             {
                 dictionary[item] = PlayerPrefs.GetString(item);
-            }
-            else
-            {
-                dictionary[item] = null;
             }
         }
 
