@@ -1,4 +1,4 @@
-// An object's event script: plain XML (src/Resources/Events/*.xml, set in Script). Example.xml:
+// An object's event script: plain XML (src/Resources/Events/*.xml, set in Script), e.g.:
 //
 //   <event>
 //     <page>                                  the page with no condition: always holds
