@@ -22,6 +22,8 @@ public class ResolutionSwitcher : MonoBehaviour
             dropdown.options.Add(new Dropdown.OptionData(current.width + "x" + current.height));
         }
         dropdown.value = index;
+        // Setting the value it already holds (0) shows nothing, so the caption is refreshed here.
+        dropdown.RefreshShownValue();
     }
     
     public void OnValueChanged(int newValue)

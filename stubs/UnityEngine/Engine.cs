@@ -97,6 +97,8 @@ namespace UnityEngine
 			if (obj is GameObject go)
 			{
 				foreach (var child in go.transform.children.ToList()) DestroyNow(child.gameObject);
+				// As in Unity, every behaviour is disabled before any component goes, so OnDisable still finds its siblings.
+				foreach (var mb in go.components.OfType<MonoBehaviour>().Where(b => b.on).ToList()) { mb.on = false; Messages.Call(mb, "OnDisable"); }
 				foreach (var c in go.components.ToList()) if (!(c is Transform)) DestroyNow(c);
 				go.transform.parent?.children.Remove(go.transform);
 				go.transform.destroyed = true;

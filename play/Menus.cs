@@ -1,0 +1,145 @@
+using System;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.UI;
+
+// The title with its intro movie, the options, the account and achievements pages, and the prefabs of the
+// in-game menu (for the map scenes) and of the ratings popup.
+public static partial class Scenes
+{
+	[Scene("Intro")]
+	static void Intro()
+	{
+		Build.Camera();
+		Build.EventSystem();
+		Build.Cover();
+		Build.Obj("FacebookManager", null, default, typeof(FacebookManager));
+
+		var movie = Build.Obj("Movie", null, default, typeof(CrossPlatformMoviePlayer)).GetComponent<CrossPlatformMoviePlayer>();
+		var mobile = Build.Obj("MobileMovie", movie.transform, default, typeof(MobileMoviePlayer));
+		mobile.GetComponent<MobileMoviePlayer>().MoviePath = "Intro.mp4";
+		mobile.SetActive(false);
+		var desktop = Build.Obj("DesktopMovie", movie.transform, default, typeof(MovieTexturePlayer)).GetComponent<MovieTexturePlayer>();
+		Build.Set(desktop, new { SortingLayer = "UI", SortingOrder = 10, playOnStart = false });
+		Build.Set(movie, new { MobilePlayer = mobile.GetComponent<MobileMoviePlayer>(), DesktopPlayer = desktop });
+		Build.Obj("MainMenu", null, default, typeof(MainMenuController)).GetComponent<MainMenuController>().MoviePlayer = movie;
+
+		// The title's pages slide by the animator's MenuIndex; the arrows and Horizontal step through them.
+		var canvas = Build.Canvas("TitleMenu");
+		var pages = Build.Ui("Pages", canvas.transform, Vector2.zero, new Vector2(1200, 600), typeof(Animator), typeof(ScrollingMenu));
+		var scrolling = Build.Set(pages.GetComponent<ScrollingMenu>(), new { InitialValue = 0, MinValue = 0, MaxValue = 2 });
+		Build.Button("Left", canvas.transform, new Vector2(-800, 0), "<", scrolling, "DecreaseIndex");
+		Build.Button("Right", canvas.transform, new Vector2(800, 0), ">", scrolling, "IncreaseIndex");
+	}
+
+	[Scene("Options")]
+	static void Options()
+	{
+		var canvas = Page("Options").transform;
+		Dropdown<QualitySwitcher>("Quality", canvas, 300);
+		var resolution = Dropdown<ResolutionSwitcher>("Resolution", canvas, 200);
+		resolution.onValueChanged.AddPersistentListener(resolution.GetComponent<ResolutionSwitcher>(), "OnValueChanged");
+		Build.Table(Dropdown<LanguageSwitcher>("Language", canvas, 100).gameObject, "MenusLanguages");
+		Dropdown<GameDifficultySwitcher>("Difficulty", canvas, 0, Enum.GetNames(typeof(GameDifficulty)));
+
+		var mixer = new AudioMixer("Mixer");
+		string[] volumes = { "Music", "Effects" };
+		for (int i = 0; i < volumes.Length; i++)
+		{
+			var slider = Build.Ui(volumes[i], canvas, new Vector2(100, -100 - i * 100), new Vector2(400, 40), typeof(Slider), typeof(VolumeSetter));
+			var setter = Build.Set(slider.GetComponent<VolumeSetter>(), new { mixer = new AudioMixerGroup(mixer, volumes[i]), ParameterName = volumes[i] + "Volume" });
+			slider.GetComponent<Slider>().onValueChanged.AddPersistentListener(setter, "SetVolume");
+			Build.Label(volumes[i] + "Title", canvas, new Vector2(-400, -100 - i * 100), volumes[i]);
+		}
+
+		// The button row: the help tooltip and Back, laid out by AlignUIElements.
+		var row = Build.Ui("Buttons", canvas, new Vector2(0, -400), new Vector2(1200, 100), typeof(AlignUIElements));
+		var tooltip = AdditionalDefaultControls.CreateTooltip(new DefaultControls.Resources { standard = new Sprite("UISprite") });
+		tooltip.transform.SetParent(row, false);
+		tooltip.GetComponentInChildren<Text>(true).text = "Settings are saved as you change them";
+		var back = (RectTransform)canvas.Find("Back");
+		back.SetParent(row, false);
+		Build.Set(row.GetComponent<AlignUIElements>(), new { Offset = new Vector2(-200, 0), Distance = new Vector2(400, 0), Elements = new[] { (RectTransform)tooltip.transform, back } });
+	}
+
+	[Scene("Account")]
+	static void Account() => Page("Account", typeof(MainMenuController).Assembly.GetType("Facebook.Unity.Example.AccessTokenMenu"));
+
+	[Scene("Achievements")]
+	static void Achievements() => Page("Achievements");
+
+	// A settings page: its title, and Back, which returns to the map it came from (or to the title).
+	static Canvas Page(string title, params Type[] components)
+	{
+		Build.Camera();
+		Build.EventSystem();
+		Build.Cover();
+		var canvas = Build.Canvas(title);
+		foreach (var type in components) canvas.gameObject.AddComponent(type);
+		Build.Label("Title", canvas.transform, new Vector2(0, 450), title, 50);
+		var back = Build.Obj("BackToTitle", null, default, typeof(BackToTitle)).GetComponent<BackToTitle>();
+		Build.Button("Back", canvas.transform, new Vector2(0, -400), "Back", back, "Back");
+		return canvas;
+	}
+
+	// A dropdown with its caption, its switcher and the options the inspector gives it; a label names it.
+	static Dropdown Dropdown<T>(string name, Transform canvas, float y, params string[] options) where T : Component
+	{
+		var rt = Build.Ui(name, canvas, new Vector2(100, y), new Vector2(400, 60), typeof(Image), typeof(Dropdown));
+		var dropdown = rt.GetComponent<Dropdown>();
+		dropdown.captionText = Build.Label("Label", rt, Vector2.zero);
+		foreach (var option in options) dropdown.options.Add(new Dropdown.OptionData(option));
+		rt.gameObject.AddComponent<T>();
+		Build.Label(name + "Title", canvas, new Vector2(-400, y), name);
+		return dropdown;
+	}
+
+	// The prefabs of this job: the map scenes instantiate "GameMenu"; Global<RatingsController> loads "RatingsController".
+	public static void RegisterMenuPrefabs()
+	{
+		Engine.NewPrefab("GameMenu", GameMenu);
+		Engine.NewPrefab("RatingsController", Ratings);
+	}
+
+	// The "menu" button on the map's HUD opens the in-game menu (inactive until then).
+	static void GameMenu(GameObject root)
+	{
+		root.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+		var canvas = Build.Canvas("InGameMenu", root.transform, 60);
+		var menu = canvas.gameObject.AddComponent<InGameMenu>();
+		Build.Table(canvas.gameObject, "MenusInGame");
+		string[] buttons = { "Resume", "Options", "Account", "Achievements", "Titles", "Facebook", "Share", "FAQ", "ContactUs", "Walkthrough", "Rating" };
+		for (int i = 0; i < buttons.Length; i++)
+			Build.Button(buttons[i], canvas.transform, new Vector2(i < 6 ? -200 : 200, 300 - i % 6 * 110), buttons[i], menu, i == 0 || i == 6 ? buttons[i] : "To" + buttons[i]);
+		menu.FirstElement = canvas.transform.Find("Resume").gameObject;
+		canvas.gameObject.SetActive(false);
+
+		var hud = Build.Canvas("HUD", root.transform, 40);
+		Build.Button("menu", hud.transform, new Vector2(860, 440), "Menu", canvas.gameObject, "SetActive", true);
+	}
+
+	// The ratings popup: five stars (a click votes) and Confirm or Close.
+	static void Ratings(GameObject root)
+	{
+		root.AddComponent<RectTransform>();
+		root.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+		((RectTransform)root.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+		root.AddComponent<Canvas>().sortingOrder = 70;
+		root.AddComponent<GraphicRaycaster>();
+		var ratings = root.AddComponent<RatingsController>();
+		Build.Label("Question", root.transform, new Vector2(0, 200), "Do you like the game?");
+		var stars = Build.Ui("Stars", root.transform, Vector2.zero, new Vector2(500, 100), typeof(RatingStars)).GetComponent<RatingStars>();
+		stars.OnRating = new RatingStars.RatingEvent();
+		stars.OnRating.AddPersistentListener(ratings, "SetVote");
+		Sprite on = new Sprite("star_on"), off = new Sprite("star_off");
+		stars.Stars = new RatingStars.Star[5];
+		for (int k = 0; k < stars.Stars.Length; k++)
+			stars.Stars[k] = new RatingStars.Star
+			{
+				Component = Build.Ui("Star" + (k + 1), stars.transform, new Vector2(-200 + k * 100, 0), new Vector2(80, 80), typeof(Image)).GetComponent<Image>(),
+				DisabledSprite = off, EnabledSprite = on,
+			};
+		Build.Button("Confirm", root.transform, new Vector2(-200, -200), "Confirm", ratings, "Confirm");
+		Build.Button("Close", root.transform, new Vector2(200, -200), "Not now", ratings, "Close");
+	}
+}
