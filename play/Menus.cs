@@ -94,14 +94,7 @@ public static partial class Scenes
 		return dropdown;
 	}
 
-	// The prefabs of this job: the map scenes instantiate "GameMenu"; Global<RatingsController> loads "RatingsController".
-	public static void RegisterMenuPrefabs()
-	{
-		Engine.NewPrefab("GameMenu", GameMenu);
-		Engine.NewPrefab("RatingsController", Ratings);
-	}
-
-	// The "menu" button on the map's HUD opens the in-game menu (inactive until then).
+	// The in-game menu, part of the Menu prefab: the "menu" button on the map's HUD opens it (inactive until then).
 	static void GameMenu(GameObject root)
 	{
 		root.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);

@@ -16,6 +16,7 @@ public static partial class Scenes
 		Engine.NewPrefab("Menu", Menu);
 		Engine.NewPrefab("Icons", Icons);
 		Engine.NewPrefab("LoadingCanvas", LoadingCanvas);
+		Engine.NewPrefab("RatingsController", Ratings);
 	}
 
 	// MessageFacade and its four parts: the info box, the dialogue balloon, the choices and the global message.
@@ -51,9 +52,10 @@ public static partial class Scenes
 		var global = Build.Ui("GlobalMessage", root.transform, Vector2.zero, new Vector2(1200, 200), typeof(TextMeshProUGUI));
 	}
 
-	// The inventory: an Item child for each item id, named by the key of its name in the Items table.
+	// The inventory, an Item child for each item id named by the key of its name in the Items table; and the in-game menu.
 	static void Menu(GameObject root)
 	{
+		GameMenu(Build.Obj("GameMenu", root.transform));
 		Build.Table(root, "Items");
 		root.AddComponent<ItemsMenu>();
 		var names = root.GetComponent<TranslationManager>();

@@ -54,9 +54,8 @@ public class ItemsMenu : MonoBehaviour
 		openedFrame = Time.frameCount;
 
 		shown.Clear();
-		// The menu opens where the camera looks.
-		if (Camera.main != null)
-			transform.position = new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y, transform.position.z);
+		// The grid is laid out around where the camera looks.
+		Vector3 center = Camera.main != null ? Camera.main.transform.position : transform.position;
 		var owned = Global<PlayerState>.Instance;
 		foreach (var item in Items)
 		{
@@ -64,7 +63,7 @@ public class ItemsMenu : MonoBehaviour
 			item.gameObject.SetActive(has);
 			if (!has) continue;
 			int n = shown.Count;
-			item.transform.localPosition = new Vector3(Origin.x + (n % Columns) * Spacing.x, Origin.y - (n / Columns) * Spacing.y, item.transform.localPosition.z);
+			item.transform.position = new Vector3(center.x + Origin.x + (n % Columns) * Spacing.x, center.y + Origin.y - (n / Columns) * Spacing.y, item.transform.position.z);
 			shown.Add(item);
 		}
 

@@ -26,8 +26,8 @@ public class MapTests : Harness
 	public void AHeldItemRunsTheCharactersItemPage()
 	{
 		Play("Middle", "wait 1", "click 6 -4.5", "wait 4", "press Submit", "wait 1", "ui OpenItems", "wait 0.5");
-		// The menu opens where the camera looks; the first owned item is at its origin.
-		var menu = GameObject.Find("Menu").transform.position;
+		// The menu opens where the camera looks; the first owned item is there.
+		var menu = Camera.main.transform.position;
 		Host.Run(FormattableString.Invariant($"click {menu.x} {menu.y}"));
 		Host.Run("wait 0.5");
 		Assert.Equal(0, Story.GetItem());

@@ -31,16 +31,7 @@ public class MenusTests : Harness
 	[Fact]
 	public void TheMenuResumesAndItsTeleportsReturnToTheSameSpot()
 	{
-		Play("Intro");
-		Scenes.RegisterMenuPrefabs();
-		Engine.Scenes["Map"] = () =>
-		{
-			Build.Fixtures();
-			Build.Sprite("Player", null, new Vector3(2, -1, 0), 1f, 2f, typeof(PlayerController));
-			Object.Instantiate(Engine.Prefabs["GameMenu"]);
-		};
-		SceneManager.LoadScene("Map");
-		Host.Run("wait 0.5");
+		Play("Middle", "wait 1");
 		Globals.Player.transform.position = new Vector3(-3, 1, 0);
 		Host.Run("ui menu");
 		Assert.Equal(Interpreter.STATE.EVENT, Global<Interpreter>.Instance.State);
@@ -49,7 +40,7 @@ public class MenusTests : Harness
 		Assert.Null(GameObject.Find("Resume"));
 
 		foreach (var command in new[] { "ui menu", "ui Options", "ui Account", "wait 3", "ui Back", "wait 3" }) Host.Run(command);
-		Assert.Equal("Intro Map Options Map", Loaded);
+		Assert.Equal("Middle Options Middle", Loaded);
 		Assert.Equal(new Vector3(-3, 1, 0), Globals.Player.transform.position);
 		Assert.Equal(Interpreter.STATE.NONE, Global<Interpreter>.Instance.State);
 	}
@@ -58,7 +49,6 @@ public class MenusTests : Harness
 	public void ConfirmingARatingOpensTheReviewForFourOrFiveAndTheContactPanelBelow()
 	{
 		Play("Account");
-		Scenes.RegisterMenuPrefabs();
 		var ratings = GlobalBehaviour<RatingsController>.Instance;
 		Host.Run("ui Confirm");
 		Assert.True(ratings);
