@@ -26,8 +26,7 @@ public class BlackCoverUI : Cover {
 	}
 
 	/// <summary>
-	/// Ends fully opaque whatever the target alpha, because the loop may stop before count reaches
-	/// time.
+	/// Ends exactly at the target color, because the loop may stop before count reaches time.
 	/// </summary>
 	public override IEnumerator FadeTo(float time, Color color)
 	{
@@ -40,7 +39,7 @@ public class BlackCoverUI : Cover {
 			count += Time.deltaTime;
 			yield return 0;
 		}
-		image.color = new Color(color.r, color.g, color.b, 1);
+		image.color = color;
 	}
 
 	public override void SetColor(Color color)
