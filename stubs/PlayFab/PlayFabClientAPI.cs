@@ -36,11 +36,6 @@ namespace PlayFab
             if (onError != null) answers.Add(() => onError(e));
         }
 
-        public static bool IsClientLoggedIn()
-        {
-            return session != null && PlayFabStore.Load().Find(session) != null;
-        }
-
         /// <summary>Signs in the Facebook user the token stands for; makes the account when asked to.</summary>
         public static void LoginWithFacebook(LoginWithFacebookRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
         {

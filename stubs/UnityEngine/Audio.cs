@@ -25,7 +25,6 @@ namespace UnityEngine
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
 		public bool mute { get; set; }
-		public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
 		static float Now => Time.unscaledTime;
 		float Rate => Mathf.Abs(pitch) < 1e-4f ? 1e-4f : Mathf.Abs(pitch);
@@ -35,14 +34,6 @@ namespace UnityEngine
 			if (clip == null) return;
 			if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return; }
 			startedAt = Now;
-			if (!mute) Engine.Print("[sound] " + clip.name);
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-		{
-			if (clip == null) return;
-			if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return; }
-			oneShotUntil = Mathf.Max(oneShotUntil, Now + clip.length / Rate);
 			if (!mute) Engine.Print("[sound] " + clip.name);
 		}
 

@@ -13,7 +13,6 @@ namespace UnityEngine
 		[SerializeField] bool m_OverrideSorting;
 
 		public RenderMode renderMode { get => m_RenderMode; set => m_RenderMode = value; }
-		public Camera worldCamera { get => m_Camera; set => m_Camera = value; }
 		public int sortingOrder { get => overrideOrRoot.m_SortingOrder; set => m_SortingOrder = value; }
 		public int sortingLayerID { get => overrideOrRoot.m_SortingLayerID; set => m_SortingLayerID = value; }
 		public string sortingLayerName { get => SortingLayer.IDToName(sortingLayerID); set => m_SortingLayerID = SortingLayer.NameToID(value); }
@@ -75,7 +74,6 @@ namespace UnityEngine
 
 		public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
 		public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-		public bool blocksRaycasts { get => m_BlocksRaycasts; set => m_BlocksRaycasts = value; }
 
 		internal static bool Allows(Transform t, bool forInteraction)
 		{

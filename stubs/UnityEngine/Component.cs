@@ -60,6 +60,5 @@ namespace UnityEngine
 			Coroutines.invokes.Add(new Coroutines.Invocation { owner = this, method = methodName, at = Time.time + time, repeat = repeatRate });
 		public void CancelInvoke() => Coroutines.invokes.RemoveAll(i => i.owner == this);
 		public void CancelInvoke(string methodName) => Coroutines.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-		public bool IsInvoking(string methodName) => Coroutines.invokes.Any(i => i.owner == this && i.method == methodName);
 	}
 }

@@ -50,13 +50,6 @@ namespace UnityEngine
 		public override bool keepWaiting => predicate();
 	}
 
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get; internal set; }
-		public float progress => isDone ? 1f : 0f;
-		public bool allowSceneActivation { get; set; } = true;
-	}
-
 	static class Coroutines
 	{
 		internal enum Phase { Update, Fixed, EndOfFrame }
@@ -124,7 +117,6 @@ namespace UnityEngine
 				case WaitForSeconds _: return phase == Phase.Update && Time.time >= c.until - 1e-5f && Time.frameCount > c.frame;
 				case CustomYieldInstruction w: return phase == Phase.Update && !w.keepWaiting;
 				case Coroutine other: return phase == Phase.Update && other.done;
-				case AsyncOperation op: return phase == Phase.Update && op.isDone;
 				default: return phase == Phase.Update && Time.frameCount > c.frame;
 			}
 		}

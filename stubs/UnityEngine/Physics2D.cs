@@ -124,25 +124,16 @@ namespace UnityEngine
 		internal static readonly List<Rigidbody2D> all = new List<Rigidbody2D>();
 		internal override void Attach(GameObject go) { base.Attach(go); all.Add(this); }
 
-		Vector2 force;
 
 		public Vector2 velocity { get; set; }
 		public float gravityScale { get; set; } = 1f;
 		public float mass { get; set; } = 1f;
 		public bool isKinematic { get; set; }
 
-		public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
-		{
-			if (isKinematic) return;
-			if (mode == ForceMode2D.Impulse) velocity += force / mass;
-			else this.force += force;
-		}
-
-		// A kinematic body keeps its velocity; gravity and forces move only dynamic ones.
+		// A kinematic body keeps its velocity; gravity moves only dynamic ones.
 		internal void Step(float dt)
 		{
-			if (!isKinematic) velocity += (Physics2D.gravity * gravityScale + force / mass) * dt;
-			force = Vector2.zero;
+			if (!isKinematic) velocity += Physics2D.gravity * gravityScale * dt;
 			var v = velocity;
 			if (v.x != 0 || v.y != 0) transform.position += new Vector3(v.x * dt, v.y * dt, 0);
 		}

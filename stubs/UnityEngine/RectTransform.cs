@@ -81,12 +81,6 @@ namespace UnityEngine
 			fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0);
 		}
 
-		public void GetWorldCorners(Vector3[] fourCornersArray)
-		{
-			GetLocalCorners(fourCornersArray);
-			for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
-		}
-
 		internal bool ContainsWorldPoint(Vector3 world)
 		{
 			var local = InverseTransformPoint(world);

@@ -327,8 +327,6 @@ namespace UnityEngine
 		internal override string DefaultShader => "Sprites/Default";
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
 
 		public override Bounds bounds => sprite == null ? base.bounds : ToWorld(transform, sprite.bounds);
 	}
@@ -362,7 +360,6 @@ namespace UnityEngine
 			if (index < 0 || index >= positions.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
 			positions[index] = position;
 		}
-		public Vector3 GetPosition(int index) => positions[index];
 
 		public Color startColor { get; set; } = Color.white;
 		public Color endColor { get; set; } = Color.white;
@@ -462,13 +459,6 @@ namespace UnityEngine
 		public void Stop() { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.playing = false; }
 	}
 
-	public struct AnimatorStateInfo
-	{
-		internal string state;
-		// Takes the state name alone or with its layer ("Base Layer.Win").
-		public bool IsName(string name) => name == state || name == "Base Layer." + state;
-	}
-
 	// No controllers here: the animator keeps the state last played and its parameters; there are no
 	// transitions between states.
 	public class Animator : Behaviour
@@ -483,13 +473,11 @@ namespace UnityEngine
 		public float speed { get; set; } = 1f;
 
 		public void Play(string stateName) => state = stateName ?? "";
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state };
 		public bool IsInTransition(int layerIndex) => false;
 
 		public void SetInteger(string name, int value) => Ints[name] = value;
 		public int GetInteger(string name) => Ints.TryGetValue(name, out var v) ? v : 0;
 		public void SetBool(string name, bool value) => Bools[name] = value;
-		public bool GetBool(string name) => Bools.TryGetValue(name, out var v) && v;
 		// A trigger stays set: no transition consumes it.
 		public void SetTrigger(string name) => Bools[name] = true;
 	}

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float deltaTime => inFixedStep ? fixedDeltaTime : delta;
-		public static float unscaledDeltaTime => FrameLength;
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static int frameCount { get; private set; }
@@ -72,7 +71,6 @@ namespace UnityEngine
 		}
 		public static void SetMousePosition(Vector3 screen) => mousePosition = screen;
 
-		public static bool GetButton(string name) => held.Contains(name);
 		public static bool GetButtonDown(string name) => down.Contains(name);
 		public static bool GetButtonUp(string name) => up.Contains(name);
 		public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
@@ -140,7 +138,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
 		public static bool HasKey(string key) => Data.ContainsKey(key);
 		public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-		public static void DeleteAll() { Data.Clear(); Save(); }
 
 		public static void Save()
 		{
@@ -156,7 +153,6 @@ namespace UnityEngine
 	{
 		public TextAsset(string text) { this.text = text; }
 		public string text { get; }
-		public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
 	}
 
 	public static class Resources
@@ -194,7 +190,6 @@ namespace UnityEngine
 	{
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public Color backgroundColor = Color.black;
 
 		public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
 		public float aspect => (float)Screen.width / Screen.height;

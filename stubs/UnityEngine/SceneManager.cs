@@ -8,39 +8,27 @@ namespace UnityEngine.SceneManagement
 	{
 		public string name { get; internal set; }
 		public int buildIndex { get; internal set; }
-		public bool IsValid() => name != null;
 	}
 
-	public enum LoadSceneMode { Single, Additive }
 
 	public static class SceneManager
 	{
 		static Scene active = new Scene { name = "", buildIndex = -1 };
 		static string pending;
-		static AsyncOperation pendingOperation;
 
 		public static event Action<Scene, Scene> activeSceneChanged;
 
 		public static Scene GetActiveScene() => active;
 
-		public static void LoadScene(string sceneName) { pending = sceneName; pendingOperation = null; }
-
-		public static AsyncOperation LoadSceneAsync(string sceneName)
-		{
-			pending = sceneName;
-			return pendingOperation = new AsyncOperation();
-		}
+		public static void LoadScene(string sceneName) => pending = sceneName;
 
 		// Done at the end of the frame that asked, as Unity loads a scene before the next frame.
 		internal static void FinishLoad()
 		{
 			if (pending == null) return;
 			string name = pending;
-			var op = pendingOperation;
 			pending = null;
-			pendingOperation = null;
 			Load(name);
-			if (op != null) op.isDone = true;
 		}
 
 		public static void Load(string name)

@@ -95,7 +95,6 @@ namespace UnityEngine.Events
 			Calls.Add(call);
 		}
 
-		public void RemoveAllListeners() => Runtime.Clear();
 
 		protected void InvokeAll(object[] args, Action<Delegate> callRuntime)
 		{

@@ -47,7 +47,6 @@ namespace UnityEngine.UI
 
 		public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
 		public void AddOptions(List<string> options) { foreach (var o in options) m_Options.Add(new OptionData(o)); RefreshShownValue(); }
-		public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
 
 		protected override void Start() { base.Start(); RefreshShownValue(); }
 	}
