@@ -67,8 +67,14 @@ public static class Build
 	{
 		var go = new GameObject(name, typeof(RectTransform));
 		if (parent != null) go.transform.SetParent(parent, false);
-		else go.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-		var rt = (RectTransform)go.transform;
+		return CanvasOn(go, order, parent == null);
+	}
+
+	// Makes the object a screen-sized canvas; a root one is centred on the screen.
+	public static Canvas CanvasOn(GameObject go, int order, bool root = true)
+	{
+		var rt = go.GetComponent<RectTransform>() ?? go.AddComponent<RectTransform>();
+		if (root) rt.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
 		rt.sizeDelta = new Vector2(Screen.width, Screen.height);
 		var canvas = go.AddComponent<Canvas>();
 		canvas.sortingOrder = order;

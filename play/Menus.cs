@@ -114,11 +114,7 @@ public static partial class Scenes
 	// The ratings popup: five stars (a click votes) and Confirm or Close.
 	static void Ratings(GameObject root)
 	{
-		root.AddComponent<RectTransform>();
-		root.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-		((RectTransform)root.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
-		root.AddComponent<Canvas>().sortingOrder = 70;
-		root.AddComponent<GraphicRaycaster>();
+		Build.CanvasOn(root, 70);
 		var ratings = root.AddComponent<RatingsController>();
 		Build.Label("Question", root.transform, new Vector2(0, 200), "Do you like the game?");
 		var stars = Build.Ui("Stars", root.transform, Vector2.zero, new Vector2(500, 100), typeof(RatingStars)).GetComponent<RatingStars>();

@@ -22,11 +22,7 @@ public static partial class Scenes
 	// MessageFacade and its four parts: the info box, the dialogue balloon, the choices and the global message.
 	static void MessageSystem(GameObject root)
 	{
-		root.AddComponent<RectTransform>();
-		root.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-		((RectTransform)root.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
-		root.AddComponent<Canvas>().sortingOrder = 50;
-		root.AddComponent<GraphicRaycaster>();
+		Build.CanvasOn(root, 50);
 		Build.Set(root.AddComponent<MessageFacade>(), new { TutorialSprite = new Sprite("tutorial"), ItemSprite = new Sprite("item") });
 
 		var info = Build.Ui("InfoBox", root.transform, Vector2.zero, new Vector2(600, 200), typeof(Image));
