@@ -7,7 +7,7 @@ public static partial class Scenes
 	static partial void MiddleHints()
 	{
 		var canvas = GameObject.Find("MapCanvas").transform;
-		var button = Build.Button("Suggestions", canvas, V(840, 460));
+		var button = Build.Button("Suggestions", canvas, V(840, 340));
 		var hints = button.gameObject.AddComponent<HintSystem>();
 		Build.Table(button.gameObject, "MiddleHints");
 		button.onClick.AddPersistentListener(hints, "Open");
