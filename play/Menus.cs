@@ -107,6 +107,7 @@ public static partial class Scenes
 		menu.FirstElement = canvas.transform.Find("Resume").gameObject;
 		canvas.gameObject.SetActive(false);
 
+		Build.Obj("FacebookManager", root.transform, default, typeof(FacebookManager));
 		var hud = Build.Canvas("HUD", root.transform, 40);
 		Build.Button("menu", hud.transform, new Vector2(860, 440), "Menu", canvas.gameObject, "SetActive", true);
 	}

@@ -12,8 +12,9 @@ public class MenusTests : Harness
 	[Fact]
 	public void OptionsAreAppliedSavedAndShownOnTheNextRun()
 	{
-		Play("Options", "pick Quality 2", "pick Resolution 0", "pick Difficulty 1", "slide Music 0", "pick Language 1", "wait 0.1");
+		Play("Options", "pick Quality 2", "pick Resolution 0", "pick Difficulty 1", "slide Music 0");
 		Assert.Equal(2, QualitySettings.GetQualityLevel());
+		Host.Run("pick Language 1"); Host.Run("wait 0.1");
 		Assert.Equal(1280, Screen.width);
 		Assert.Equal("Options Options", Loaded);
 		Assert.Equal("1280x720", GameObject.Find("Resolution").GetComponent<Dropdown>().captionText.text);
@@ -52,7 +53,7 @@ public class MenusTests : Harness
 		var ratings = GlobalBehaviour<RatingsController>.Instance;
 		Host.Run("ui Confirm");
 		Assert.True(ratings);
-		Host.Run("click 2 0");
+		Host.Run("click 1 0");
 		Host.Run("ui Confirm");
 		Assert.False(ratings);
 		Assert.Contains("[url] " + AnalyticsManager.urlReview, Output);
