@@ -396,7 +396,7 @@ namespace UnityEngine
 		internal static void Init() => Engine.Resetting += () =>
 		{
 			level = names.Length - 1;
-			Screen.SetResolution(1920, 1080, true);
+			Screen.fullScreen = true;
 		};
 
 		public static string[] names { get; } = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
@@ -413,7 +413,7 @@ namespace UnityEngine
 		public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz";
 	}
 
-	// The display's modes; the current one is the size the game runs at (1920x1080 at first).
+	// The display's modes; the current one is the size the game runs at (1920x1080 until one is chosen).
 	public static partial class Screen
 	{
 		static readonly (int w, int h)[] modes = { (1280, 720), (1366, 768), (1600, 900), (1920, 1080) };
@@ -430,10 +430,11 @@ namespace UnityEngine
 		public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
 		public static bool fullScreen { get; set; } = true;
 
+		// Kept in the prefs, as a player keeps the chosen size for its next start.
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
-			Screen.width = width;
-			Screen.height = height;
+			PlayerPrefs.SetInt(WidthKey, width);
+			PlayerPrefs.SetInt(HeightKey, height);
 			fullScreen = fullscreen;
 		}
 	}

@@ -45,8 +45,9 @@ namespace UnityEngine
 
 	public static partial class Screen
 	{
-		public static int width { get; internal set; } = 1920;
-		public static int height { get; internal set; } = 1080;
+		const string WidthKey = "Screenmanager Resolution Width", HeightKey = "Screenmanager Resolution Height";
+		public static int width => PlayerPrefs.GetInt(WidthKey, 1920);
+		public static int height => PlayerPrefs.GetInt(HeightKey, 1080);
 	}
 
 	public static class Input
