@@ -42,13 +42,14 @@ public class CookingTests : Harness
 		Assert.False(Moves(G.S.INGREDIENT, Ingredients.Carrot, fish, G.Inputs.Ingredient, Ingredients.Fish));
 		Assert.True(Moves(G.S.INGREDIENT, Ingredients.Fish, fish, G.Inputs.Ingredient, Ingredients.Fish));
 		Assert.False(Moves(G.S.MIXSTART, null, fire, G.Inputs.FireOn, 0));
+		Assert.False(Moves(G.S.FIRE, null, mix, G.Inputs.MixStart, 0));
 		Assert.True(Moves(G.S.FIRE, null, fire, G.Inputs.FireOn, 0));
-		Assert.Equal(-3, game.Score);
+		Assert.Equal(-4, game.Score);
 		Assert.False(Moves(G.S.MIXEND, 10, mix, G.Inputs.MixStart, 0));
 		Assert.True(Moves(G.S.MIXEND, -1, mix, G.Inputs.MixEnd, 4));
-		Assert.Equal(-3, game.Score);
-		Assert.True(Moves(G.S.MIXEND, 10, mix, G.Inputs.MixEnd, 9));
 		Assert.Equal(-4, game.Score);
+		Assert.True(Moves(G.S.MIXEND, 10, mix, G.Inputs.MixEnd, 9));
+		Assert.Equal(-5, game.Score);
 	}
 
 	[Fact]
@@ -60,7 +61,11 @@ public class CookingTests : Harness
 		Assert.Equal(0, game.Score);
 		Assert.False(AdviceList.Instance.WaitForComplete);
 		foreach (var type in new[] { G.S.FIRE, G.S.MIXSTART, G.S.MIXEND, G.S.INGREDIENT })
+		{
+			AdviceList.Instance.Reset();
 			G.BuildState(5, type, 0).TimedOut();
+			Assert.True(AdviceList.Instance.WaitForComplete);
+		}
 		Assert.Equal(-4, game.Score);
 		Host.Run("wait 3");
 		Assert.Contains("[screen] Too slow!", Output);
