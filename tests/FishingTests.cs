@@ -24,6 +24,7 @@ public class FishingTests : Harness
 		var fish = new GameObject("Fish").AddComponent<Fish>();
 		fish.items = new[] { 4, 5, 6 };
 		Story.SetSwitch(421, 1);
+		Random.InitState(1);
 		fish.NextItem();
 		Assert.Equal(2, Story.GetVariable(480));
 		Assert.True(fish.HasMoreItems());
