@@ -42,11 +42,11 @@ public class CirclesTests : Harness
 	public void OnlyAllRingsAtZeroSolveThePuzzle()
 	{
 		Play("CircleMinigame1", "wait 2", "ui Choice2", "wait 1");
-		Ring(1).localEulerAngles = Ring(2).localEulerAngles = Vector3.zero;
+		Ring(1).localEulerAngles = Ring(3).localEulerAngles = Vector3.zero;
 		CircleSettings.Instance.CheckSolution();
 		Assert.False(CircleSettings.Instance.IsEnigmaFinished);
 		Assert.Contains("[sound] boing_wish", Output);
-		Ring(3).localEulerAngles = Vector3.zero;
+		Ring(2).localEulerAngles = Vector3.zero;
 		CircleSettings.Instance.CheckSolution();
 		Assert.True(CircleSettings.Instance.IsEnigmaFinished);
 	}
@@ -58,7 +58,9 @@ public class CirclesTests : Harness
 		Global<Interpreter>.Instance.SetSwitch(370, 1);
 		Global<Interpreter>.Instance.SetSwitch(540, 1);
 		SceneManager.LoadScene("Mushroom");
-		Engine.Run(4);
+		Engine.Run(0.5f);
+		Assert.Equal(0f, GameObject.Find("light3").GetComponent<Renderer>().material.color.a, 2);
+		Engine.Run(3.5f);
 		Assert.True(GameObject.Find("particles3").activeSelf);
 		Assert.Null(GameObject.Find("particles2"));
 		Assert.Equal(1f, GameObject.Find("light3").GetComponent<Renderer>().material.color.a, 2);
