@@ -34,8 +34,9 @@ public static class Host
 				break;
 			case "axis": Input.SetAxis(words[1], F(words[2])); Engine.Frame(); break;
 			case "click":
+				// Held two frames, as a hand's click spans some.
 				Point(F(words[1]), F(words[2]));
-				Input.SetMouseButton(0, true); Engine.Frame();
+				Input.SetMouseButton(0, true); Engine.Frame(); Engine.Frame();
 				Input.SetMouseButton(0, false); Engine.Frame();
 				break;
 			case "down": Point(F(words[1]), F(words[2])); Input.SetMouseButton(0, true); Engine.Frame(); break;
