@@ -121,12 +121,13 @@ public static class Build
 		return go.GetComponent<EventSystem>();
 	}
 
-	// What most scenes hold besides their own content: camera, event system, the cover, the UI loader.
+	// What most scenes hold besides their own content: camera, event system, the cover, the UI loader, analytics.
 	public static Camera Fixtures(Vector3 camera = default, float size = 5.4f)
 	{
 		var cam = Camera(camera, size);
 		EventSystem();
 		Cover();
+		Obj("AnalyticsManager", null, default, typeof(AnalyticsManager));
 		var loader = new GameObject("UILoader").AddComponent<UILoader>();
 		loader.Messages = (GameObject)Engine.Prefabs["MessageSystem"];
 		loader.Menu = (GameObject)Engine.Prefabs["Menu"];

@@ -13,7 +13,11 @@ public static partial class Scenes
 		Build.Camera();
 		Build.EventSystem();
 		Build.Cover();
+		// The managers that live across scenes start with the title, so the sign-in answers before the slots show.
 		Build.Obj("FacebookManager", null, default, typeof(FacebookManager));
+		Build.Obj("PlayfabManager", null, default, typeof(PlayfabManager));
+		Build.Set(Build.Obj("SaveSyncManager").AddComponent<SaveSyncManager>(), new { StoredStrings = SlotNames });
+		Build.Obj("AnalyticsManager", null, default, typeof(AnalyticsManager));
 
 		var movie = Build.Obj("Movie", null, default, typeof(CrossPlatformMoviePlayer)).GetComponent<CrossPlatformMoviePlayer>();
 		var mobile = Build.Obj("MobileMovie", movie.transform, default, typeof(MobileMoviePlayer));
@@ -22,7 +26,8 @@ public static partial class Scenes
 		var desktop = Build.Obj("DesktopMovie", movie.transform, default, typeof(MovieTexturePlayer)).GetComponent<MovieTexturePlayer>();
 		Build.Set(desktop, new { SortingLayer = "UI", SortingOrder = 10, playOnStart = false });
 		Build.Set(movie, new { MobilePlayer = mobile.GetComponent<MobileMoviePlayer>(), DesktopPlayer = desktop });
-		Build.Obj("MainMenu", null, default, typeof(MainMenuController)).GetComponent<MainMenuController>().MoviePlayer = movie;
+		var main = Build.Obj("MainMenu", null, default, typeof(MainMenuController)).GetComponent<MainMenuController>();
+		main.MoviePlayer = movie;
 
 		// The title's pages slide by the animator's MenuIndex; the arrows and Horizontal step through them.
 		var canvas = Build.Canvas("TitleMenu");
@@ -30,6 +35,11 @@ public static partial class Scenes
 		var scrolling = Build.Set(pages.GetComponent<ScrollingMenu>(), new { InitialValue = 0, MinValue = 0, MaxValue = 2 });
 		Build.Button("Left", canvas.transform, new Vector2(-800, 0), "<", scrolling, "DecreaseIndex");
 		Build.Button("Right", canvas.transform, new Vector2(800, 0), ">", scrolling, "IncreaseIndex");
+		// A button on each page: Play (the save slots), Options, then Account and Achievements.
+		string[] scenes = { "Load", "Options", "Account", "Achievements" };
+		for (int i = 0; i < 3; i++) Build.Ui("Page" + (i + 1), pages, new Vector2(1200 * i, 0), new Vector2(1200, 600));
+		for (int i = 0; i < scenes.Length; i++)
+			Build.Button(i == 0 ? "Play" : scenes[i], pages.GetChild(Math.Min(i, 2)), new Vector2(0, i < 2 ? 0 : 300 - 120 * i), i == 0 ? "Play" : scenes[i], main, "GoTo", scenes[i]);
 	}
 
 	[Scene("Options")]
@@ -49,14 +59,14 @@ public static partial class Scenes
 			var slider = Build.Ui(volumes[i], canvas, new Vector2(100, -100 - i * 100), new Vector2(400, 40), typeof(Slider), typeof(VolumeSetter));
 			var setter = Build.Set(slider.GetComponent<VolumeSetter>(), new { mixer = new AudioMixerGroup(mixer, volumes[i]), ParameterName = volumes[i] + "Volume" });
 			slider.GetComponent<Slider>().onValueChanged.AddPersistentListener(setter, "SetVolume");
-			Build.Label(volumes[i] + "Title", canvas, new Vector2(-400, -100 - i * 100), volumes[i]);
+			Translate(Build.Label(volumes[i] + "Title", canvas, new Vector2(-400, -100 - i * 100), volumes[i]), volumes[i]);
 		}
 
 		// The button row: the help tooltip and Back, laid out by AlignUIElements.
 		var row = Build.Ui("Buttons", canvas, new Vector2(0, -400), new Vector2(1200, 100), typeof(AlignUIElements));
 		var tooltip = AdditionalDefaultControls.CreateTooltip(new DefaultControls.Resources { standard = new Sprite("UISprite") });
 		tooltip.transform.SetParent(row, false);
-		tooltip.GetComponentInChildren<Text>(true).text = "Settings are saved as you change them";
+		Translate(tooltip.GetComponentInChildren<Text>(true), "Tooltip");
 		var back = (RectTransform)canvas.Find("Back");
 		back.SetParent(row, false);
 		Build.Set(row.GetComponent<AlignUIElements>(), new { Offset = new Vector2(-200, 0), Distance = new Vector2(400, 0), Elements = new[] { (RectTransform)tooltip.transform, back } });
@@ -76,11 +86,15 @@ public static partial class Scenes
 		Build.Cover();
 		var canvas = Build.Canvas(title);
 		foreach (var type in components) canvas.gameObject.AddComponent(type);
-		Build.Label("Title", canvas.transform, new Vector2(0, 450), title, 50);
+		Build.Table(canvas.gameObject, "MenusLanguages");
+		Translate(Build.Label("Title", canvas.transform, new Vector2(0, 450), title, 50), title);
 		var back = Build.Obj("BackToTitle", null, default, typeof(BackToTitle)).GetComponent<BackToTitle>();
-		Build.Button("Back", canvas.transform, new Vector2(0, -400), "Back", back, "Back");
+		Translate(Build.Button("Back", canvas.transform, new Vector2(0, -400), "Back", back, "Back"), "Back");
 		return canvas;
 	}
+
+	// The label (or the button's label) shows the key's text from the table on its canvas, in the current language.
+	static void Translate(Component label, string key) => label.GetComponentInChildren<Text>(true).gameObject.AddComponent<TranslatedText>().Key = key;
 
 	// A dropdown with its caption, its switcher and the options the inspector gives it; a label names it.
 	static Dropdown Dropdown<T>(string name, Transform canvas, float y, params string[] options) where T : Component
@@ -90,7 +104,7 @@ public static partial class Scenes
 		dropdown.captionText = Build.Label("Label", rt, Vector2.zero);
 		foreach (var option in options) dropdown.options.Add(new Dropdown.OptionData(option));
 		rt.gameObject.AddComponent<T>();
-		Build.Label(name + "Title", canvas, new Vector2(-400, y), name);
+		Translate(Build.Label(name + "Title", canvas, new Vector2(-400, y), name), name);
 		return dropdown;
 	}
 
@@ -101,9 +115,9 @@ public static partial class Scenes
 		var canvas = Build.Canvas("InGameMenu", root.transform, 60);
 		var menu = canvas.gameObject.AddComponent<InGameMenu>();
 		Build.Table(canvas.gameObject, "MenusInGame");
-		string[] buttons = { "Resume", "Options", "Account", "Achievements", "Titles", "Facebook", "Share", "FAQ", "ContactUs", "Walkthrough", "Rating" };
+		string[] buttons = { "Resume", "Options", "Account", "Achievements", "Titles", "Facebook", "Share", "FAQ", "ContactUs", "Walkthrough", "Rating", "Ratings" };
 		for (int i = 0; i < buttons.Length; i++)
-			Build.Button(buttons[i], canvas.transform, new Vector2(i < 6 ? -200 : 200, 300 - i % 6 * 110), buttons[i], menu, i == 0 || i == 6 ? buttons[i] : "To" + buttons[i]);
+			Translate(Build.Button(buttons[i], canvas.transform, new Vector2(i < 6 ? -200 : 200, 300 - i % 6 * 110), buttons[i], menu, i == 0 || i == 6 ? buttons[i] : "To" + buttons[i]), buttons[i]);
 		menu.FirstElement = canvas.transform.Find("Resume").gameObject;
 		canvas.gameObject.SetActive(false);
 

@@ -116,6 +116,16 @@ public class InGameMenu : MonoBehaviour
         Application.OpenURL(AnalyticsManager.urlReview);
     }
 
+    /// <summary>
+    /// Opens the ratings popup; the menu takes no clicks until it closes.
+    /// </summary>
+    public void ToRatings()
+    {
+        if (Busy) return;
+        Busy = true;
+        GlobalBehaviour<RatingsController>.Instance.OnClose += OnCloseRating;
+    }
+
     public void Resume()
     {
         Busy = true;

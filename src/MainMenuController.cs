@@ -1,4 +1,6 @@
+using System.Collections;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 /// <summary>
 /// The title scene: plays the intro movie, unless coming back from the game.
@@ -19,5 +21,21 @@ public class MainMenuController : MonoBehaviour
 			StartCoroutine(MoviePlayer.Play());
 
 		SkipIntro = false;
+	}
+
+	/// <summary>
+	/// The title's buttons: fades out and loads the scene (Load, Options, Account, Achievements).
+	/// </summary>
+	public void GoTo(string scene)
+	{
+		StartCoroutine(TeleportTo(scene));
+	}
+
+	IEnumerator TeleportTo(string scene)
+	{
+		// As BackToTitle: no further clicks during the fade.
+		EventSystem.current.enabled = false;
+		yield return StartCoroutine(Cover.Instance.FadeIn(0.5f));
+		yield return TeleportManager.LightTeleport(scene);
 	}
 }

@@ -85,15 +85,16 @@ public class PlayfabManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Uploads the given keys. The local copy of userData takes them at once, so a read right
-    /// after sees what was sent.
+    /// Uploads the given keys; a null value removes its key. The local copy of userData takes them
+    /// at once, so a read right after sees what was sent.
     /// </summary>
     public void ClientUpdateUserData(Dictionary<string, string> data)
     {
         if (Instance == null)
             throw new InvalidOperationException("Not signed in to PlayFab");
         foreach (var pair in data)
-            userData[pair.Key] = new UserDataRecord { Value = pair.Value, LastUpdated = DateTime.UtcNow };
+            if (pair.Value == null) userData.Remove(pair.Key);
+            else userData[pair.Key] = new UserDataRecord { Value = pair.Value, LastUpdated = DateTime.UtcNow };
         PlayFabClientAPI.UpdateUserData(new UpdateUserDataRequest { Data = data }, null, OnError);
     }
 

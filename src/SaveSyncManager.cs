@@ -74,7 +74,7 @@ public class SaveSyncManager : Global<SaveSyncManager> {
 
     /// <summary>
     /// The date and identity are stamped and flushed before the upload is built, so the uploaded
-    /// SaveSyncDate equals the local one. Keys missing locally are left out rather than sent empty.
+    /// SaveSyncDate equals the local one. Keys missing locally are sent as null, which removes them remotely.
     /// </summary>
     public void OverwriteRemoteSave()
     {
@@ -91,10 +91,7 @@ public class SaveSyncManager : Global<SaveSyncManager> {
 
         foreach (var item in StoredStrings)
         {
-            if (PlayerPrefs.HasKey(item))
-            {
-                dictionary[item] = PlayerPrefs.GetString(item);
-            }
+            dictionary[item] = PlayerPrefs.HasKey(item) ? PlayerPrefs.GetString(item) : null;
         }
 
         // Reuses the stored string instead of encoding the date again, so both copies stay
@@ -178,7 +175,7 @@ public class SaveSyncManager : Global<SaveSyncManager> {
         }
     }
     /// <summary>
-    /// Syncs after deleting so the remote copy loses the slot too.
+    /// Syncs after deleting; the upload sends the slot as null, so the remote copy loses it too.
     /// </summary>
     new public static void Delete(string slotName)
     {

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -18,6 +19,7 @@ public class MenusTests : Harness
 		Assert.Equal(1280, Screen.width);
 		Assert.Equal("Options Options", Loaded);
 		Assert.Equal("1280x720", GameObject.Find("Resolution").GetComponent<Dropdown>().captionText.text);
+		Assert.Equal("Calidad", GameObject.Find("QualityTitle").GetComponent<Text>().text);
 
 		Play("Options", "wait 0.1");
 		Assert.Equal(2, QualitySettings.GetQualityLevel());
@@ -49,16 +51,21 @@ public class MenusTests : Harness
 	[Fact]
 	public void ConfirmingARatingOpensTheReviewForFourOrFiveAndTheContactPanelBelow()
 	{
-		Play("Account");
+		Play("Middle", "wait 1", "ui menu", "ui Ratings");
+		var menu = GameObject.Find("InGameMenu").GetComponent<InGameMenu>();
 		var ratings = GlobalBehaviour<RatingsController>.Instance;
 		Host.Run("ui Confirm");
 		Assert.True(ratings);
-		Host.Run("click 1 0");
+		Assert.True(menu.Busy);
+		var star = Camera.main.ScreenToWorldPoint(GameObject.Find("Star4").transform.position);
+		Host.Run(FormattableString.Invariant($"click {star.x} {star.y}"));
 		Host.Run("ui Confirm");
 		Assert.False(ratings);
+		Assert.False(menu.Busy);
 		Assert.Contains("[url] " + AnalyticsManager.urlReview, Output);
 		Assert.DoesNotContain("[helpshift]", Output);
 
+		Host.Run("ui Ratings");
 		GlobalBehaviour<RatingsController>.Instance.SetVote(3);
 		Host.Run("ui Confirm");
 		Assert.Contains("[helpshift] Contact us", Output);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using PlayFab.ClientModels;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -27,6 +28,14 @@ public class SavesTests : Harness
 		Assert.Equal("FirstMap", SceneManager.GetActiveScene().name);
 		Assert.Equal(1, Global<Interpreter>.Instance.GetSwitch(462));
 		Assert.Equal(2, Global<PlayerState>.Instance.GetItem(3));
+
+		// A second device of the same account, entered through the title, gets the slot; a delete on the first reaches it too.
+		string second = Path.Combine(Path.GetDirectoryName(prefs), "second.txt");
+		Host.Start("Intro", second); Host.Run("ui Play"); Host.Run("wait 3");
+		Assert.Equal("Preview2", Preview("Slot2"));
+		Play("Load", "wait 1", "ui Slot2", "wait 1", "ui Delete", "ui Yes", "wait 1");
+		Host.Start("Intro", second); Host.Run("ui Play"); Host.Run("wait 3");
+		Assert.Equal("NoImage", Preview("Slot2"));
 	}
 
 	static Dictionary<string, UserDataRecord> Remote(DateTime date, string slot) => new Dictionary<string, UserDataRecord>
