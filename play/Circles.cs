@@ -9,7 +9,7 @@ public static partial class Scenes
 	{
 		["CircleMinigame1"] = (370, 4, new[] { 2, -3, 5 }),
 		["CircleMinigame2"] = (460, 4, new[] { -3, 5, -7, 4 }),
-		["CircleMinigame3"] = (540, 6, new[] { 4, -2, 9 }),
+		["CircleMinigame3"] = (541, 6, new[] { 4, -2, 9 }),
 		["CircleMinigame4"] = (640, 6, new[] { -5, 7, -11, 6 }),
 	};
 

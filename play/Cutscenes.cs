@@ -49,8 +49,6 @@ public static partial class Scenes
 
 	static partial void PrincessCutscenes()
 	{
-		Build.Ui("Suggestions", GameObject.Find("MapCanvas").transform, V(840, 460), V(120, 120), typeof(UnityEngine.UI.Image));
-
 		var princess = Build.Obj("Princess", null, new Vector3(-5.5f, -3.2f));
 		princess.AddComponent<BoxCollider2D>().size = new Vector2(4.5f, 2f);
 		Events(princess, 1, V(2, 0), "CutscenePrincess").AddComponent<PrincessBehaviour>();

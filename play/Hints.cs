@@ -1,10 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// The hints in Middle: the suggestions button (HintSystem), the fragment puzzle that unlocks a hint and the fairy who tells it.
+// The hints in Middle and Princess: the suggestions button (HintSystem), the fragment puzzle that unlocks a hint and the fairy who tells it.
 public static partial class Scenes
 {
-	static partial void MiddleHints()
+	static partial void MapHints()
 	{
 		var canvas = GameObject.Find("MapCanvas").transform;
 		var button = Build.Button("Suggestions", canvas, V(840, 340));

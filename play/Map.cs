@@ -4,7 +4,7 @@ using UnityEngine;
 // Later jobs add their parts through the partial methods at the end of each builder.
 public static partial class Scenes
 {
-	static partial void MiddleHints();
+	static partial void MapHints();
 	static partial void MiddleCutscenes();
 	static partial void PrincessCutscenes();
 	static partial void PlayerCutscenes(GameObject player);
@@ -36,7 +36,7 @@ public static partial class Scenes
 
 		Exit("ExitCastle", V(0, 5.5f), V(3, 1), "Princess", V(9, -3));
 		Exit("ExitWest", V(-9.2f, -3), V(1, 3), "FirstMap", V(4.5f, -2));
-		MiddleHints();
+		MapHints();
 		MiddleCutscenes();
 	}
 
@@ -67,6 +67,7 @@ public static partial class Scenes
 		Build.Set((PrincessTeleport)Exit("BedSide", V(-5, -3), V(0.5f, 3), null, default, typeof(PrincessTeleport)),
 			new { goal = V(-6.5f, -3.9f), arrive = V(-3, -3) });
 		Exit("ExitEast", V(11.7f, -3), V(1, 4), "Middle", V(0, 2.8f));
+		MapHints();
 		PrincessCutscenes();
 	}
 

@@ -13,6 +13,8 @@
 //       <icon id="1" subject="Mushroom"/>     the balloon icon shown after the event (0: none;
 //                                             subject: this object without it, "player", or a name)
 //       <item id="2" add="1"/>                the player gets (or, negative, gives) that many of item 2
+//       <item id="2" hide="1"/>               or gives them as lost: a game over gives them back,
+//                                             until the guide opens a path (PlayerState.SetItemHidden)
 //     </page>
 //     <page item="5">...</page>               runs when item 5 is held
 //   </event>
@@ -161,7 +163,10 @@ public class XMLInterpreter : InterpreterEvent
 				{
 					var owned = Global<PlayerState>.Instance;
 					int item = (int)command.Attribute("id");
-					owned.SetItem(item, owned.GetItem(item) + ((int?)command.Attribute("add") ?? 1));
+					if (command.Attribute("hide") != null)
+						owned.SetItemHidden(item, owned.GetItemHidden(item) + (int)command.Attribute("hide"));
+					else
+						owned.SetItem(item, owned.GetItem(item) + ((int?)command.Attribute("add") ?? 1));
 					break;
 				}
 			default:

@@ -56,7 +56,7 @@ public class CirclesTests : Harness
 	{
 		Play("Nowhere");
 		Global<Interpreter>.Instance.SetSwitch(370, 1);
-		Global<Interpreter>.Instance.SetSwitch(540, 1);
+		Global<Interpreter>.Instance.SetSwitch(541, 1);
 		SceneManager.LoadScene("Mushroom");
 		Engine.Run(0.5f);
 		Assert.Equal(0f, GameObject.Find("light3").GetComponent<Renderer>().material.color.a, 2);

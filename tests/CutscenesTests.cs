@@ -12,14 +12,12 @@ public class CutscenesTests : Harness
 		foreach (var command in commands) Host.Run(command);
 	}
 
-	// A fall in the well, with the storage room passed (switch 371): its switches and counter reset.
+	// A fall in the well, with the storage room passed (switch 371): its switches and counter reset; the given flower comes back.
 	[Fact]
 	public void GameOverPassesToTheHeirAndStartsAgain()
 	{
-		Play("Middle", "wait 1");
+		Play("Middle", "wait 1", "click 6 -4.5", "wait 4", "press Submit", "wait 1", "ui OpenItems", "wait 0.5", "press Submit", "wait 0.5", "click -5 2", "wait 1", "press Submit", "wait 1");
 		SaveGame.Current = "Slot1";
-		Heir.SetItem(1, 3);
-		Heir.SetItemHidden(1, 2);
 		Story.SetSwitch(371, 1);
 		Story.SetSwitch(406, 1);
 		Story.SetVariable(701, 2);
@@ -30,11 +28,11 @@ public class CutscenesTests : Harness
 		Assert.Equal(0, Story.GetSwitch(406));
 		Assert.Equal(3, Story.GetVariable(701));
 		Assert.Contains("Achievement: hate", Output);
-		Assert.Equal(3, Heir.GetItem(1));
-		Assert.Equal(0, Heir.GetItemHidden(1));
+		Assert.Equal(1, Heir.GetItem(0));
+		Assert.Equal(0, Heir.GetItemHidden(0));
 		var saved = SaveGame.Load("Slot1");
 		Assert.Equal(1, saved.player_data.dieCount);
-		Assert.Equal(3, saved.player_data.items[1]);
+		Assert.Equal(1, saved.player_data.items[0]);
 		Assert.Equal("FirstMap", SceneManager.GetActiveScene().name);
 	}
 
