@@ -39,7 +39,7 @@ public static class Host
 				Input.SetMouseButton(0, true); Engine.Frame(); Engine.Frame();
 				Input.SetMouseButton(0, false); Engine.Frame();
 				break;
-			case "down": Point(F(words[1]), F(words[2])); Input.SetMouseButton(0, true); Engine.Frame(); break;
+			case "down": Point(F(words[1]), F(words[2])); Input.SetMouseButton(0, true); Engine.Frame(); Engine.Frame(); break;
 			case "move": Point(F(words[1]), F(words[2])); Engine.Frame(); break;
 			case "up": Input.SetMouseButton(0, false); Engine.Frame(); break;
 			case "ui": Pointer(Named(rest), ExecuteEvents.pointerClickHandler); break;
@@ -54,6 +54,7 @@ public static class Host
 			case "slide": Named(words[1]).GetComponent<Slider>().value = F(words[2]); Engine.Frame(); break;
 			case "gui": GUILayout.Click(rest); Engine.Frame(); break;
 			case "state": PrintState(); break;
+			case "look": Look(rest); break;
 			default: Engine.Print("[host] unknown command: " + words[0]); break;
 		}
 	}
@@ -69,9 +70,33 @@ public static class Host
 
 	static void Pointer<T>(GameObject target, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
 	{
+		// As in Unity, nothing reaches the UI while the event system or the canvas's raycaster is off.
+		var raycaster = target.GetComponentInParent<GraphicRaycaster>();
 		var data = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
-		if (ExecuteEvents.ExecuteHierarchy(target, data, handler) == null) Engine.Print("[host] " + target.name + " takes no " + typeof(T).Name);
+		if (EventSystem.current == null || raycaster != null && !raycaster.enabled) Engine.Print("[host] " + target.name + " takes no input: the event system or its canvas's raycaster is off");
+		else if (ExecuteEvents.ExecuteHierarchy(target, data, handler) == null) Engine.Print("[host] " + target.name + " takes no " + typeof(T).Name);
 		Engine.Frame();
+	}
+
+	static string N(float v) => v.ToString("0.##", CultureInfo.InvariantCulture);
+
+	// One line for each active object that shows something, in the scene or in NAME's tree.
+	static void Look(string name)
+	{
+		var roots = name.Length > 0 ? new[] { Named(name) } : Engine.Objects.Where(o => o.transform.parent == null);
+		foreach (var t in roots.SelectMany(r => r.GetComponentsInChildren<Transform>()))
+		{
+			// A graphic shows when its nearest canvas is enabled, or it has none.
+			var c = t.GetComponents<Component>().FirstOrDefault(x => x is SpriteRenderer || x is LineRenderer ? ((Renderer)x).enabled
+				: x is Graphic graphic && graphic.enabled && graphic.canvas == graphic.GetComponentInParent<Canvas>());
+			if (c == null) continue;
+			var sprite = (c as SpriteRenderer)?.sprite ?? (c as Image)?.sprite;
+			float alpha = (c is SpriteRenderer s ? s.color.a : c is Graphic g ? g.color.a : 1) * (c is Renderer r && r.sharedMaterial != null ? r.sharedMaterial.color.a : 1);
+			var animator = t.GetComponent<Animator>();
+			Vector3 at = t.position, scale = t.lossyScale;
+			Engine.Print(t.name + " at " + N(at.x) + "," + N(at.y) + " z " + N(t.eulerAngles.z) + (scale.x != 1 || scale.y != 1 ? " scale " + N(scale.x) + "," + N(scale.y) : "")
+				+ (sprite != null ? " sprite " + sprite.name : "") + (alpha < 1 ? " alpha " + N(alpha) : "") + (animator != null ? " animator" + animator.Summary : ""));
+		}
 	}
 
 	static void PrintState()

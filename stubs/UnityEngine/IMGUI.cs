@@ -8,9 +8,9 @@ namespace UnityEngine
 		static readonly List<string> clicks = new List<string>();
 
 		[System.Runtime.CompilerServices.ModuleInitializer]
-		internal static void Init() => Engine.Resetting += clicks.Clear;
+		internal static void Init() { Engine.Resetting += clicks.Clear; Engine.AfterFrame += clicks.Clear; }
 
-		// Host-facing: the next Button drawn with this label returns true, once.
+		// Host-facing: a Button drawn with this label in the next frame returns true, once.
 		public static void Click(string label) => clicks.Add(label);
 
 		public static bool Button(string text) => clicks.Remove(text);

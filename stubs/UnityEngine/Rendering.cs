@@ -474,6 +474,8 @@ namespace UnityEngine
 		public float speed { get; set; } = 1f;
 
 		public void Play(string stateName) => state = stateName ?? "";
+		// Host-facing: the state last played and the integer parameters, each after a space.
+		public string Summary => (state.Length > 0 ? " " + state : "") + string.Concat(Ints.Select(p => " " + p.Key + "=" + p.Value));
 		public bool IsInTransition(int layerIndex) => false;
 
 		public void SetInteger(string name, int value) => Ints[name] = value;
