@@ -39,7 +39,10 @@ public static partial class Scenes
 		string[] scenes = { "Load", "Options", "Account", "Achievements" };
 		for (int i = 0; i < 3; i++) Build.Ui("Page" + (i + 1), pages, new Vector2(1200 * i, 0), new Vector2(1200, 600));
 		for (int i = 0; i < scenes.Length; i++)
-			Build.Button(i == 0 ? "Play" : scenes[i], pages.GetChild(Math.Min(i, 2)), new Vector2(0, i < 2 ? 0 : 300 - 120 * i), i == 0 ? "Play" : scenes[i], main, "GoTo", scenes[i]);
+		{
+			string name = i == 0 ? "Play" : scenes[i];
+			Build.Button(name, pages.GetChild(Math.Min(i, 2)), new Vector2(0, i < 2 ? 0 : 300 - 120 * i), name, main, "GoTo", scenes[i]);
+		}
 	}
 
 	[Scene("Options")]

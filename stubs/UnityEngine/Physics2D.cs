@@ -5,8 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode2D { Force = 0, Impulse = 1 }
-
 	public struct RaycastHit2D
 	{
 		public Collider2D collider { get; internal set; }
