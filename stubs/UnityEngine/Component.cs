@@ -42,8 +42,6 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal bool awoken, started, on;
 
-		public static void print(object message) => Debug.Log(message);
-
 		public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine, null);
 		public Coroutine StartCoroutine(string methodName, object value = null)
 		{
