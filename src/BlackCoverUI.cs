@@ -51,9 +51,8 @@ public class BlackCoverUI : Cover {
 	{
 		transform.SetAsLastSibling(); 
 		var opacity = 0.0f;
-		// The alpha step per frame is seconds/60, so a larger value gives a faster fade; the last
-		// frame clamps to full alpha.
-		var step = 0.016666668f*seconds;
+		// The alpha step per 60 fps frame is 1/(60*seconds); the last frame clamps to full alpha.
+		var step = 0.016666668f/seconds;
 		while(opacity < 1.0f) {
 			image.color = new Color(color.r, color.g, color.b, opacity);
 			opacity += step;
@@ -65,7 +64,7 @@ public class BlackCoverUI : Cover {
 	public override IEnumerator FadeOut(float seconds, Color color, bool reset = true)
 	{
 		var opacity = 1.0f;
-		var step = 0.016666668f*seconds;
+		var step = 0.016666668f/seconds;
 		while(opacity > 0.0f) {
 			image.color = new Color(color.r, color.g, color.b, opacity);
 			opacity -= step;
