@@ -128,6 +128,8 @@ public class InGameMenu : MonoBehaviour
 
     public void Resume()
     {
+        // Ignored while a transition or the ratings popup holds the menu.
+        if (Busy) return;
         Busy = true;
         // Deactivation happens after a short delay. OnDisable then resets the interpreter state
         // and Busy.

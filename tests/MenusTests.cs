@@ -42,7 +42,7 @@ public class MenusTests : Harness
 		Assert.Equal(Interpreter.STATE.NONE, Global<Interpreter>.Instance.State);
 		Assert.Null(GameObject.Find("Resume"));
 
-		foreach (var command in new[] { "ui menu", "ui Options", "ui Account", "wait 1", "ui Back", "wait 3" }) Host.Run(command);
+		foreach (var command in new[] { "ui menu", "ui Options", "ui Account", "press Cancel", "wait 1", "ui Back", "wait 3" }) Host.Run(command);
 		Assert.Equal("Middle Options Middle", Loaded);
 		Assert.Equal(new Vector3(-3, 1, 0), Globals.Player.transform.position);
 		Assert.Equal(Interpreter.STATE.NONE, Global<Interpreter>.Instance.State);
