@@ -28,12 +28,14 @@ public class RatingStars : MonoBehaviour {
 	void Update () {
 		// Shows the stored value by default. A hovered star overrides it, and -1 means none.
 		int i = value - 1;
+		bool hit = false;
 		for (int k = 0; k < Stars.Length; k++)
 		{
 			Star s = Stars[k];
 			if (RectTransformUtility.RectangleContainsScreenPoint(s.Component.rectTransform, Input.mousePosition))
 			{
 				i = k;
+				hit = true;
 				break;
 			}
 		}
@@ -44,7 +46,7 @@ public class RatingStars : MonoBehaviour {
 		}
 
 		// Clicking a star stores a 1-based value and notifies listeners.
-		if (i != -1 && IControl.GetMouseButtonDown(0))
+		if (hit && IControl.GetMouseButtonDown(0))
 		{
 			value = i+1;
 			OnRating.Invoke(value);

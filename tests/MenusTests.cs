@@ -57,8 +57,12 @@ public class MenusTests : Harness
 		Host.Run("ui Confirm");
 		Assert.True(ratings);
 		Assert.True(menu.Busy);
+		int votes = 0;
+		GameObject.Find("Stars").GetComponent<RatingStars>().OnRating.AddListener(v => votes++);
 		var star = Camera.main.ScreenToWorldPoint(GameObject.Find("Star4").transform.position);
 		Host.Run(FormattableString.Invariant($"click {star.x} {star.y}"));
+		Host.Run("click 5 3");
+		Assert.Equal(1, votes);
 		Host.Run("ui Confirm");
 		Assert.False(ratings);
 		Assert.False(menu.Busy);
