@@ -25,10 +25,13 @@ public class UILoader : MonoBehaviour
 
 	private void Awake()
 	{
-		// Only one "UI" root is created; a second loader in a later scene finds the kept one and
-		// does nothing.
-		if(GameObject.Find("UI") == null)
+		// Only one "UI" root is created; a found one (kept from an earlier scene, or saved with the
+		// scene in edit mode, where it could not be kept) is kept across loads.
+		var instantiated = GameObject.Find("UI");
+		if(instantiated == null)
 			InstantiateObjects();
+		else
+			DontDestroyOnLoad(instantiated);
 	}
 
 	void InstantiateObjects()
