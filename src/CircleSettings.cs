@@ -79,10 +79,9 @@ public class CircleSettings : SingletonBehaviour<CircleSettings>, ITranslatable
 		bool victory = true;
 		foreach(var circle in circleCache)
 		{
-			// Solved only when every ring sits at a local z angle of exactly zero within 0.01
-			// degrees; a ring resting at 359.99 counts as unsolved, because euler angles are
-			// reported in 0..360.
-			float diff = Mathf.Abs(circle.transform.localEulerAngles.z);
+			// Solved only when every ring sits within 0.01 degrees of a local z angle of zero,
+			// measured across the 0..360 seam, so a ring resting at 359.995 counts as solved.
+			float diff = Mathf.Abs(Mathf.DeltaAngle(circle.transform.localEulerAngles.z, 0));
 			victory = victory && (diff < 0.01f);
 		}
 

@@ -46,7 +46,8 @@ public class CirclesTests : Harness
 		CircleSettings.Instance.CheckSolution();
 		Assert.False(CircleSettings.Instance.IsEnigmaFinished);
 		Assert.Contains("[sound] boing_wish", Output);
-		Ring(2).localEulerAngles = Vector3.zero;
+		// A ring turned back a hair below zero reads 359.995.
+		Ring(2).localEulerAngles = new Vector3(0, 0, -0.005f);
 		CircleSettings.Instance.CheckSolution();
 		Assert.True(CircleSettings.Instance.IsEnigmaFinished);
 	}
