@@ -256,9 +256,8 @@ public class HintMinigameController : SingletonBehaviour<HintMinigameController>
 			var currA  = Fragments[i].transform.GetChild(0).eulerAngles.z;
 			var lastA = Fragments[i-1].transform.GetChild(0).eulerAngles.z;
 			
-			// Angles near 0 and 360 are treated as different here, since there is no wraparound
-			// check.
-			if (Mathf.Abs(currA-lastA)>=0.1f)
+			// Measured across the 0..360 seam, so 359.95 and 0 are 0.05 apart.
+			if (Mathf.Abs(Mathf.DeltaAngle(lastA, currA))>=0.1f)
 				return false;
 		}
 		return true;

@@ -57,12 +57,13 @@ public class HintsTests : Harness
 	}
 
 	// Slice i is turned back by i quarters inside its container; the picture is whole when every slice
-	// faces the same way, whichever way that is.
+	// faces the same way, whichever way that is, and a first slice tilted a hair below 360 still counts.
 	[Theory]
 	[InlineData(new[] { 0, 90, 270, 180 }, true)]
 	[InlineData(new[] { 90, 180, 0, 270 }, true)]
 	[InlineData(new[] { 90, 0, 270, 180 }, false)]
-	public void SwappingCompletesWhenEverySliceFacesTheSameWay(int[] angles, bool complete)
+	[InlineData(new[] { 0, 90, 270, 180 }, true, -0.05f)]
+	public void SwappingCompletesWhenEverySliceFacesTheSameWay(int[] angles, bool complete, float tilt = 0)
 	{
 		var controller = new GameObject("Puzzle").AddComponent<HintMinigameController>();
 		var slices = new SpawnCircleFragments[4];
@@ -70,7 +71,7 @@ public class HintsTests : Harness
 		for (int i = 0; i < 4; i++)
 		{
 			controller.Fragments[i] = new GameObject("Container" + i);
-			controller.Fragments[i].transform.localEulerAngles = new Vector3(0, 0, angles[i]);
+			controller.Fragments[i].transform.localEulerAngles = new Vector3(0, 0, angles[i] + (i == 0 ? tilt : 0));
 			slices[i] = new GameObject("Slice" + i).AddComponent<SpawnCircleFragments>();
 			slices[i].transform.SetParent(controller.Fragments[i].transform);
 			slices[i].transform.localEulerAngles = new Vector3(0, 0, -90 * i);
