@@ -74,7 +74,7 @@ public class OverlappingLayer : SingletonBehaviour<OverlappingLayer> {
 				}
 				break;
 			case mouse_state.START_PRESSING:
-				MouseState=mouse_state.PRESSING;
+				MouseState = IControl.GetMouseButtonUp(0) ? mouse_state.END_PRESSING : mouse_state.PRESSING;
 				break;
 			case mouse_state.PRESSING:
 				if (IControl.GetMouseButtonUp(0))
@@ -93,7 +93,7 @@ public class OverlappingLayer : SingletonBehaviour<OverlappingLayer> {
 				}
 				break;
 			case mouse_state.END_PRESSING:
-				MouseState=mouse_state.NONE;
+				MouseState = IControl.GetMouseButtonDown(0) ? mouse_state.START_PRESSING : mouse_state.NONE;
 				break;
 		}
 	}

@@ -28,6 +28,18 @@ public class CirclesTests : Harness
 	}
 
 	[Fact]
+	public void AClickReleasedOnTheNextFrameEndsAndTheNextClickCounts()
+	{
+		Play("CircleMinigame1", "wait 2", "ui Choice2", "wait 1", "move 0 0");
+		Input.SetMouseButton(0, true); Engine.Frame();
+		Input.SetMouseButton(0, false); Engine.Frame();
+		Host.Run("click 0 0");
+		Host.Run("click 0 0");
+		// Each press on the centre checks the unsolved rings.
+		Assert.Equal(3, Output.Split("[sound] boing_wish").Length - 1);
+	}
+
+	[Fact]
 	public void ARingSnapsToTheNearestSliceAndDragsTheShortWay()
 	{
 		var minAngle = typeof(Circle).GetMethod("MinAngle", BindingFlags.NonPublic | BindingFlags.Static);
