@@ -99,7 +99,7 @@ public class OverlappingLayer : SingletonBehaviour<OverlappingLayer> {
 	}
 
 	GameObject FindTarget(Vector2 position) {
-		var hits = Physics2D.RaycastAll(position, position); 
+		var hits = Physics2D.RaycastAll(position, Vector2.zero); 
 		if (hits.Any())
 		{
 			// Every hit collider must carry a Renderer; the highest sortingOrder wins, and ties go
