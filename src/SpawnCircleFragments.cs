@@ -97,8 +97,8 @@ public class SpawnCircleFragments : MonoBehaviour {
             uv[i] = ((Vector2)vertices[i] * 0.4f / Radius) + (Vector2.right + Vector2.up) * 0.5f;
         
         mesh.vertices = vertices;
-        mesh.RecalculateNormals();
         mesh.SetTriangles(triangles, 0);
+        mesh.RecalculateNormals();
         mesh.uv = uv;
         return mesh;
     }
