@@ -74,7 +74,7 @@ public class OverlappingLayer : SingletonBehaviour<OverlappingLayer> {
 				}
 				break;
 			case mouse_state.START_PRESSING:
-				MouseState=mouse_state.PRESSING;
+				MouseState = IControl.GetMouseButtonUp(0) ? mouse_state.END_PRESSING : mouse_state.PRESSING;
 				break;
 			case mouse_state.PRESSING:
 				if (IControl.GetMouseButtonUp(0))
@@ -93,13 +93,13 @@ public class OverlappingLayer : SingletonBehaviour<OverlappingLayer> {
 				}
 				break;
 			case mouse_state.END_PRESSING:
-				MouseState=mouse_state.NONE;
+				MouseState = IControl.GetMouseButtonDown(0) ? mouse_state.START_PRESSING : mouse_state.NONE;
 				break;
 		}
 	}
 
 	GameObject FindTarget(Vector2 position) {
-		var hits = Physics2D.RaycastAll(position, position); 
+		var hits = Physics2D.RaycastAll(position, Vector2.zero); 
 		if (hits.Any())
 		{
 			// Every hit collider must carry a Renderer; the highest sortingOrder wins, and ties go
