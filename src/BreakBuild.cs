@@ -29,7 +29,7 @@ public class BreakBuild : MonoBehaviour {
 		
 		//Replace parameters of the object with fragment
 		MeshRenderer meshRenderer = GetComponentInChildren<MeshRenderer>();
-		transform.localPosition = renderer.bounds.center;
+		transform.position = renderer.bounds.center;
 		float width = renderer.bounds.size.x;
 		float height = renderer.bounds.size.y;
 		// The scale is the sprite's world size over the mesh's. For example, a sprite 2 units wide

@@ -36,7 +36,7 @@ public class CutscenesTests : Harness
 		Assert.Equal("FirstMap", SceneManager.GetActiveScene().name);
 	}
 
-	// After the second ring the guide shatters the west barrier; the lost items are then for good.
+	// After the second ring the guide shatters the west barrier where it stands; the lost items are then for good.
 	[Fact]
 	public void OpenPathShattersTheLatestBarrierForGood()
 	{
@@ -50,7 +50,9 @@ public class CutscenesTests : Harness
 		Run("wait 1");
 		Assert.Null(GameObject.Find("RoviTritoni"));
 
-		Run("click 0 0.5", "wait 6", "press Submit", "wait 12");
+		Run("click 0 0.5", "wait 6", "press Submit", "wait 4");
+		Assert.Equal(new Vector3(-8.7f, 2.5f), GameObject.Find("Explode(Clone)").transform.position);
+		Run("wait 8");
 		Assert.Equal(1, Story.GetSwitch(462));
 		Assert.False(GameObject.Find("RoviFate").GetComponent<Renderer>().enabled);
 		Assert.Equal(0, Heir.GetItemHidden(1));
