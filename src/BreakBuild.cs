@@ -16,7 +16,7 @@ public class BreakBuild : MonoBehaviour {
 		renderer.enabled = false;
 		
 		Sprite sprite = renderer.sprite;
-		Texture2D croppedTexture = new Texture2D((int)sprite.rect.width, (int)sprite.rect.height);
+		Texture2D croppedTexture = new Texture2D((int)sprite.textureRect.width, (int)sprite.textureRect.height);
 		// textureRect is the sprite's own region of a possibly shared atlas texture, and GetPixels
 		// needs that texture to be readable.
 		Color[] pixels = sprite.texture.GetPixels(
