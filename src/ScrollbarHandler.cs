@@ -14,7 +14,7 @@ public class ScrollbarHandler : UISound {
 	public GameObject[] PartList;
 	
 	Scrollbar scrollbar;
-	Sprite oldSprite;
+	Dictionary<Button, Sprite> oldSprites = new Dictionary<Button, Sprite>();
 
 	float oldValue;
 	float timePassed;
@@ -46,13 +46,14 @@ public class ScrollbarHandler : UISound {
 	
 	IEnumerator AnimateButton (Button button)
 	{
-		// The first sprite seen is kept, so a press that comes in mid-animation does not store the
-		// pressed sprite as the normal one.
-		oldSprite = oldSprite == null ? button.image.sprite : oldSprite;
+		// The first sprite seen on each button is kept, so a press that comes in mid-animation does
+		// not store the pressed sprite as the normal one.
+		if (!oldSprites.ContainsKey(button))
+			oldSprites[button] = button.image.sprite;
 		button.image.sprite = button.spriteState.pressedSprite;
 		for (int i = 0; i < 10; i++)
 			yield return 0;
-		button.image.sprite = oldSprite;
+		button.image.sprite = oldSprites[button];
 	}
 
 	void Update ()

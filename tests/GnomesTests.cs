@@ -21,12 +21,16 @@ public class GnomesTests : Harness
 	}
 
 	// Each step down shows the next part; past the bottom it wraps to the top, past the top to the bottom.
+	// Each arrow gets back its own sprite after its press.
 	[Fact]
 	public void ArrowsWrapAndPickThePart()
 	{
 		Play("GnomesMinigame", "wait 2", "ui Choice2", "wait 1");
 		var preview = GameObject.Find("RoofPreview").GetComponent<Image>();
 		var bar = GameObject.Find("RoofScrollbar").GetComponent<Scrollbar>();
+		var up = GameObject.Find("RoofUp").GetComponent<Button>().image;
+		var down = GameObject.Find("RoofDown").GetComponent<Button>().image;
+		down.sprite = new Sprite("arrow_down");
 		for (int part = 1; part <= 6; part++)
 		{
 			Host.Run("ui RoofDown");
@@ -36,6 +40,9 @@ public class GnomesTests : Harness
 		Host.Run("ui RoofUp");
 		Assert.Equal(0f, bar.value);
 		Assert.Equal("roof5", preview.sprite.name);
+		Host.Run("wait 1");
+		Assert.Equal("arrow", up.sprite.name);
+		Assert.Equal("arrow_down", down.sprite.name);
 	}
 
 	// Stored parts come back unchanged after a visit, and the tutorial is not asked again.
