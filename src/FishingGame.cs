@@ -165,6 +165,7 @@ public class FishingGame : SingletonBehaviour<FishingGame>, ITranslatable {
             Drop.SetBool("pulling", true);
             State = StateMachine.Fatigued;
             fisherPulling = false;
+            fishEscapeTime = Time.time;
         } else if (Fatigue > 30) {
             Drop.SetBool("pulling", true);
         } else {
