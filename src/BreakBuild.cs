@@ -16,7 +16,7 @@ public class BreakBuild : MonoBehaviour {
 		renderer.enabled = false;
 		
 		Sprite sprite = renderer.sprite;
-		Texture2D croppedTexture = new Texture2D((int)sprite.rect.width, (int)sprite.rect.height);
+		Texture2D croppedTexture = new Texture2D((int)sprite.textureRect.width, (int)sprite.textureRect.height);
 		// textureRect is the sprite's own region of a possibly shared atlas texture, and GetPixels
 		// needs that texture to be readable.
 		Color[] pixels = sprite.texture.GetPixels(
@@ -29,7 +29,7 @@ public class BreakBuild : MonoBehaviour {
 		
 		//Replace parameters of the object with fragment
 		MeshRenderer meshRenderer = GetComponentInChildren<MeshRenderer>();
-		transform.localPosition = renderer.bounds.center;
+		transform.position = renderer.bounds.center;
 		float width = renderer.bounds.size.x;
 		float height = renderer.bounds.size.y;
 		// The scale is the sprite's world size over the mesh's. For example, a sprite 2 units wide
