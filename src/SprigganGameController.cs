@@ -143,16 +143,18 @@ public partial class SprigganGameController : SingletonBehaviour<SprigganGameCon
         yield return new WaitWhile(() => MessageFacade.Instance.MessageRunning);
 
         // Score only ever drops from 0, so 0 means a flawless run. A flawless run also enters the
-        // next branch, which reports the completion.
+        // next branch, which then leaves the completion to this one.
         if(Score == 0)
         {
+            if (AnalyticsManager.Instance)
+                AnalyticsManager.Instance.CompleteLevel("LBR", "spriggans", "4", 2 - Score);
             Achievements.GiveAchievement("master_chef");
         }
         // At most one lost point passes. For example, Score -1 passes and reports 2-(-1)=3, while
         // Score -2 fails and reports 4.
         if (-Score < 2)
         {
-            if (AnalyticsManager.Instance)
+            if (Score != 0 && AnalyticsManager.Instance)
                 AnalyticsManager.Instance.CompleteLevel("LBR", "spriggans", "4", 2 - Score);
             yield return Box("finishOk", true);
 
