@@ -112,6 +112,7 @@ public class FairiesIdeas : MonoBehaviour {
 	public bool Selected;
 	public AudioClip Sound;
 	private bool Running;
+	private IEnumerator WaitCallback;
 	public float MaxWaitTime = 3.0f;
 	public float MinWaitTime = 0.5f;
 	public float IdeaLastingPercent = 0.8f;
@@ -170,6 +171,7 @@ public class FairiesIdeas : MonoBehaviour {
 
 	public void Stop() {
 		Running = false;
+		Globals.CancelTimeOut(WaitCallback);
 	}
 
 	#endregion
@@ -213,7 +215,7 @@ public class FairiesIdeas : MonoBehaviour {
 	void WaitAndChangeState ()
 	{
 		var waitingTime = ExtractRandomWait();
-		Globals.SetTimeOut(() => {
+		WaitCallback = Globals.SetTimeOut(() => {
 			var stateTime = ExtractRandomWait() * IdeaLastingPercent;
 			RandomizeState(stateTime);
 		}, waitingTime);

@@ -13,8 +13,10 @@ public class FairiesTests : Harness
 		var fairies = new[] { "Fairy1", "Fairy2", "Fairy3" };
 		Assert.True(GameObject.Find("Fairy3").transform.GetChild(0).GetComponent<Renderer>().enabled);
 		var seen = new HashSet<int>();
+		int ideasAtEnd = -1;
 		for (int frame = 0; frame < 2400 && !Output.Contains("Score:"); frame++)
 		{
+			if (ideasAtEnd < 0 && FairiesGameController.Instance.ActualTime == 0) ideasAtEnd = IdeaCount(fairies);
 			foreach (var name in fairies)
 			{
 				var fairy = GameObject.Find(name);
@@ -25,6 +27,8 @@ public class FairiesTests : Harness
 			Host.Run("wait 0.05");
 		}
 		Assert.Superset(new HashSet<int> { 1, 2, 3, 4 }, seen);
+		// No idea comes once the time has run out.
+		Assert.Equal(ideasAtEnd, IdeaCount(fairies));
 		Assert.Contains("Good ideas taken: 0.", Output);
 		Assert.Contains("Score: 100.", Output);
 		Assert.Contains("Achievement: stylist", Output);
@@ -35,6 +39,13 @@ public class FairiesTests : Harness
 		Host.Run("wait 3");
 		Assert.Equal(1, Global<Interpreter>.Instance.GetSwitch(540));
 		Assert.Contains("[scene] Fairies\n", Output.Replace("\r", ""));
+	}
+
+	static int IdeaCount(string[] fairies)
+	{
+		int count = 0;
+		foreach (var name in fairies) count += GameObject.Find(name).GetComponent<FairiesIdeas>().States.Count;
+		return count;
 	}
 
 	[Fact]
