@@ -181,6 +181,8 @@ public class PlayerController : MapEvent {
 
     public override IEnumerator MoveTo(Vector3 position) {
         ForcedMovement = true;
+        // A scripted arrival starts no trigger event left pending by an interrupted walk.
+        onPlayerArrived = null;
         // If no destination can be set, ForcedMovement is cleared at once without moving.
         bool canGo = agent.SetDestination(position);
         while (canGo && agent.hasPath)

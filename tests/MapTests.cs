@@ -78,5 +78,16 @@ public class MapTests : Harness
 		Host.Run("axis Vertical 1");
 		Assert.Equal(PlayerController.StateMachine.KeyboardControl, Player.State);
 		Assert.False(Player.agent.hasPath);
+
+		// A character's event dropped by the keyboard does not start on a later scripted arrival.
+		Host.Run("axis Vertical 0");
+		Host.Run("click -5 2");
+		Host.Run("wait 0.2");
+		Host.Run("axis Horizontal 1");
+		Host.Run("axis Horizontal 0");
+		Player.StartCoroutine(Player.MoveTo(new Vector3(0, -2, 0)));
+		Host.Run("wait 4");
+		Assert.Equal(Interpreter.STATE.NONE, Story.State);
+		Assert.DoesNotContain("[screen] Good day, young prince.", Output);
 	}
 }
