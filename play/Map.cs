@@ -63,7 +63,7 @@ public static partial class Scenes
 		Build.Sprite("PrincessAwake", null, new Vector3(-4.5f, -3, 0), 1f, 2f, typeof(HideIf)).GetComponent<HideIf>().Condition = "S[650] == 0";
 
 		Build.Set((CastleTeleport)Exit("CastleDoor", V(7, 0.5f), V(2, 1), null, default, typeof(CastleTeleport)),
-			new { goal = V(7, 1.4f), arrive = V(-1, -3), FadeTime = 0.75f });
+			new { goal = V(7, 1.4f), arrive = V(-1, -3), FadeTime = 1.5f });
 		Build.Set((PrincessTeleport)Exit("BedSide", V(-5, -3), V(0.5f, 3), null, default, typeof(PrincessTeleport)),
 			new { goal = V(-6.5f, -3.9f), arrive = V(-3, -3) });
 		Exit("ExitEast", V(11.7f, -3), V(1, 4), "Middle", V(0, 2.8f));
