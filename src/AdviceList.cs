@@ -45,11 +45,11 @@ public class AdviceList : SingletonBehaviour<AdviceList>
         static public Message Current { get; set; }
     }
 
-    Action[] list;
+    Action[] steps;
     Queue<Message> messages;
 
     int currentIndex;
-    SprigganGameController.SprigganState actualState;
+    SprigganGameController.SprigganState nextState;
 
     void Start()
     {
@@ -57,34 +57,34 @@ public class AdviceList : SingletonBehaviour<AdviceList>
 
         // Each step queues its advice and sets the state that Next returns. The array order is the
         // script of the guided game.
-        list = new Action[]
+        steps = new Action[]
         {
-            () => DialogueState(new Message("AdviseStart", 3), SprigganGameController.BuildState(4f, SprigganGameController.S.WAIT)),
-            () => DialogueState(new Message("AdviseIngredient", 3, "Fish"), SprigganGameController.BuildState(5f, SprigganGameController.S.INGREDIENT, Ingredients.Fish)),
-            () => DialogueState(new Message("AdviseFire", 3), SprigganGameController.BuildState(5f, SprigganGameController.S.FIRE)),
-            () => DialogueState(new Message("AdviseMix", 3, "10"), SprigganGameController.BuildState(5f, SprigganGameController.S.MIXSTART)),
-            () => DialogueState(new Message("AdviseStupid4", 2.5f, 1.5f), SprigganGameController.BuildState(0.1f, SprigganGameController.S.WAIT)),
-            () => DialogueState(new Message("AdviseStupid5", 2.5f), SprigganGameController.BuildState(15f, SprigganGameController.S.MIXEND, BestTimes.Fish)),
-            () => DialogueState(new Message("AdviseFire", 3), SprigganGameController.BuildState(5f, SprigganGameController.S.FIRE)),
+            () => DialogueState(new Message("AdviseStart", 3), SprigganGameController.BuildState(4f, SprigganGameController.StateType.WAIT)),
+            () => DialogueState(new Message("AdviseIngredient", 3, "Fish"), SprigganGameController.BuildState(5f, SprigganGameController.StateType.INGREDIENT, Ingredients.Fish)),
+            () => DialogueState(new Message("AdviseFire", 3), SprigganGameController.BuildState(5f, SprigganGameController.StateType.FIRE)),
+            () => DialogueState(new Message("AdviseMix", 3, "10"), SprigganGameController.BuildState(5f, SprigganGameController.StateType.MIXSTART)),
+            () => DialogueState(new Message("AdviseStupid4", 2.5f, 1.5f), SprigganGameController.BuildState(0.1f, SprigganGameController.StateType.WAIT)),
+            () => DialogueState(new Message("AdviseStupid5", 2.5f), SprigganGameController.BuildState(15f, SprigganGameController.StateType.MIXEND, BestTimes.Fish)),
+            () => DialogueState(new Message("AdviseFire", 3), SprigganGameController.BuildState(5f, SprigganGameController.StateType.FIRE)),
 
-            () => DialogueState(new Message("AdviseIngredient", 3, "Carrot"), SprigganGameController.BuildState(5f, SprigganGameController.S.INGREDIENT, Ingredients.Carrot)),
-            () => DialogueState(new Message("AdviseIngredient", 3, "Potato"), SprigganGameController.BuildState(5f, SprigganGameController.S.INGREDIENT, Ingredients.Potato)),
-            () => DialogueState(new Message("AdviseMix", 3, "7"), SprigganGameController.BuildState(5f, SprigganGameController.S.MIXSTART)),
-            () => DialogueState(new Message("AdviseStupid1", 5), SprigganGameController.BuildState(12f, SprigganGameController.S.MIXEND, BestTimes.Vegetables)),
-            () => DialogueState(new Message("AdviseStupid6", 3), SprigganGameController.BuildState(3, SprigganGameController.S.WAIT)),
-            () => DialogueState(new Message("AdviseStupid7", 4), SprigganGameController.BuildState(4, SprigganGameController.S.WAIT)),
+            () => DialogueState(new Message("AdviseIngredient", 3, "Carrot"), SprigganGameController.BuildState(5f, SprigganGameController.StateType.INGREDIENT, Ingredients.Carrot)),
+            () => DialogueState(new Message("AdviseIngredient", 3, "Potato"), SprigganGameController.BuildState(5f, SprigganGameController.StateType.INGREDIENT, Ingredients.Potato)),
+            () => DialogueState(new Message("AdviseMix", 3, "7"), SprigganGameController.BuildState(5f, SprigganGameController.StateType.MIXSTART)),
+            () => DialogueState(new Message("AdviseStupid1", 5), SprigganGameController.BuildState(12f, SprigganGameController.StateType.MIXEND, BestTimes.Vegetables)),
+            () => DialogueState(new Message("AdviseStupid6", 3), SprigganGameController.BuildState(3, SprigganGameController.StateType.WAIT)),
+            () => DialogueState(new Message("AdviseStupid7", 4), SprigganGameController.BuildState(4, SprigganGameController.StateType.WAIT)),
 
-            () => DialogueState(new Message("AdviseStupid8", 3), SprigganGameController.BuildState(5, SprigganGameController.S.INGREDIENT, Ingredients.Herb)),
-            () => DialogueState(new Message("AdviseMix", 2, "3"), SprigganGameController.BuildState(5, SprigganGameController.S.MIXSTART)),
-            () => DialogueState(new Message("AdviseStupid14", 3), SprigganGameController.BuildState(5, SprigganGameController.S.MIXEND, BestTimes.Herb)),
+            () => DialogueState(new Message("AdviseStupid8", 3), SprigganGameController.BuildState(5, SprigganGameController.StateType.INGREDIENT, Ingredients.Herb)),
+            () => DialogueState(new Message("AdviseMix", 2, "3"), SprigganGameController.BuildState(5, SprigganGameController.StateType.MIXSTART)),
+            () => DialogueState(new Message("AdviseStupid14", 3), SprigganGameController.BuildState(5, SprigganGameController.StateType.MIXEND, BestTimes.Herb)),
 
-            () => DialogueState(new Message("AdviseStupid9", 3.5f), SprigganGameController.BuildState(5, SprigganGameController.S.INGREDIENT, Ingredients.Fish)),
-            () => DialogueState(new Message("AdviseStupid10", 3), SprigganGameController.BuildState(3, SprigganGameController.S.WAIT)),
-            () => DialogueState(new Message("AdviseFire", 1), SprigganGameController.BuildState(5f, SprigganGameController.S.FIRE)),
-            () => DialogueState(new Message("AdviseStupid11", 5), SprigganGameController.BuildState(5, SprigganGameController.S.WAIT)),
-            () => DialogueState(new Message("AdviseStupid12", 3), SprigganGameController.BuildState(3, SprigganGameController.S.WAIT)),
-            () => DialogueState(new Message("AdviseStupid13", 3), SprigganGameController.BuildState(5, SprigganGameController.S.MIXSTART)),
-            () => DialogueState(new Message("AdviseStupid15", 3), SprigganGameController.BuildState(6, SprigganGameController.S.MIXEND, -1))
+            () => DialogueState(new Message("AdviseStupid9", 3.5f), SprigganGameController.BuildState(5, SprigganGameController.StateType.INGREDIENT, Ingredients.Fish)),
+            () => DialogueState(new Message("AdviseStupid10", 3), SprigganGameController.BuildState(3, SprigganGameController.StateType.WAIT)),
+            () => DialogueState(new Message("AdviseFire", 1), SprigganGameController.BuildState(5f, SprigganGameController.StateType.FIRE)),
+            () => DialogueState(new Message("AdviseStupid11", 5), SprigganGameController.BuildState(5, SprigganGameController.StateType.WAIT)),
+            () => DialogueState(new Message("AdviseStupid12", 3), SprigganGameController.BuildState(3, SprigganGameController.StateType.WAIT)),
+            () => DialogueState(new Message("AdviseStupid13", 3), SprigganGameController.BuildState(5, SprigganGameController.StateType.MIXSTART)),
+            () => DialogueState(new Message("AdviseStupid15", 3), SprigganGameController.BuildState(6, SprigganGameController.StateType.MIXEND, -1))
         };
     }
 
@@ -131,7 +131,7 @@ public class AdviceList : SingletonBehaviour<AdviceList>
     void DialogueState(Message message, SprigganGameController.SprigganState state)
     {
         messages.Enqueue(message);
-        actualState = state;
+        nextState = state;
     }
 
     /// <summary>
@@ -139,10 +139,10 @@ public class AdviceList : SingletonBehaviour<AdviceList>
     /// </summary>
     public SprigganGameController.SprigganState Next()
     {
-        if (currentIndex < list.Length)
+        if (currentIndex < steps.Length)
         {
-            list[currentIndex++]();
-            return actualState;
+            steps[currentIndex++]();
+            return nextState;
         }
         return null;
     }

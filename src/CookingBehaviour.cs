@@ -11,7 +11,7 @@ public class CookingBehaviour : MonoBehaviour
     protected Button button;
     protected virtual void Start()
     {
-        button = GetComponent<Button>() as Button;
+        button = GetComponent<Button>();
         button.interactable = false;
     }
 

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class CookingMix : CookingBehaviour
 {
-    AudioSource player;
+    AudioSource audioSource;
     public StartItweenOnLoad ladle;
 
     bool waitForMix = false;
@@ -11,7 +11,7 @@ public class CookingMix : CookingBehaviour
     protected override void Start()
     {
         base.Start();
-        player = GetComponent<AudioSource>() as AudioSource;
+        audioSource = GetComponent<AudioSource>();
     }
 
     /// <summary>
@@ -32,7 +32,7 @@ public class CookingMix : CookingBehaviour
     void DisableMix(bool sendSignal = true)
     {
         ladle.Stop();
-        player.Stop();
+        audioSource.Stop();
         Menu.Mixing = false;
         // The timer's stop value travels with the MixEnd signal.
         int time = SingletonBehaviour<TimerCooking>.Instance.TimerStop();
@@ -47,7 +47,7 @@ public class CookingMix : CookingBehaviour
     void EnableMix()
     {
         ladle.Play();
-        player.Play();
+        audioSource.Play();
 
         Menu.Mixing = true;
         SingletonBehaviour<TimerCooking>.Instance.TimerStart();

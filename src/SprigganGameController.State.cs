@@ -11,7 +11,7 @@ public partial class SprigganGameController : SingletonBehaviour<SprigganGameCon
         MixEnd = 3,
     }
 
-    public enum S
+    public enum StateType
     {
         WAIT = 0,
         FIRE = 1,
@@ -50,7 +50,7 @@ public partial class SprigganGameController : SingletonBehaviour<SprigganGameCon
     public abstract class SprigganState : GameState<SprigganGameController>
     {
         float time;
-        public abstract void Handle(InputSignal inputType);
+        public abstract void Handle(InputSignal signal);
         protected SprigganState(SprigganGameController parent, float time) : base(parent) { this.time = time; }
         public float Time { get { return time; } }
         public override void Handle() {}
@@ -62,7 +62,7 @@ public partial class SprigganGameController : SingletonBehaviour<SprigganGameCon
     public class StateIdle : SprigganState
     {
         public StateIdle(SprigganGameController parent) : base(parent, 0) {}
-        public override void Handle(InputSignal inputType) {}
+        public override void Handle(InputSignal signal) {}
         public override void Update() {}
         public override void TimedOut() {}
     }
@@ -84,8 +84,8 @@ public partial class SprigganGameController : SingletonBehaviour<SprigganGameCon
     public class StateWaiting : StateActive
     {
         public StateWaiting(SprigganGameController parent, float time) : base(parent, time) {}
-        public override void Handle(InputSignal inputType) {
-            parent.Wrong(inputType);
+        public override void Handle(InputSignal signal) {
+            parent.Wrong(signal);
         }
         public override void Update() {}
         public override void TimedOut() {
@@ -96,9 +96,9 @@ public partial class SprigganGameController : SingletonBehaviour<SprigganGameCon
     public class StateFire : StateActive
     {
         public StateFire(SprigganGameController parent, float time) : base(parent, time) {}
-        public override void Handle(InputSignal inputType) {
-            if (inputType.type == Inputs.FireOn) parent.Correct(inputType);
-            else parent.Wrong(inputType);
+        public override void Handle(InputSignal signal) {
+            if (signal.type == Inputs.FireOn) parent.Correct(signal);
+            else parent.Wrong(signal);
         }
         public override void Update() {}
         /// <summary>
@@ -113,9 +113,9 @@ public partial class SprigganGameController : SingletonBehaviour<SprigganGameCon
     public class StateMixStart : StateActive
     {
         public StateMixStart(SprigganGameController parent, float time) : base(parent, time) {}
-        public override void Handle(InputSignal inputType) {
-            if (inputType.type == Inputs.MixStart) parent.Correct(inputType);
-            else parent.Wrong(inputType);
+        public override void Handle(InputSignal signal) {
+            if (signal.type == Inputs.MixStart) parent.Correct(signal);
+            else parent.Wrong(signal);
         }
         public override void Update() {}
         public override void TimedOut() {
@@ -130,20 +130,20 @@ public partial class SprigganGameController : SingletonBehaviour<SprigganGameCon
         public StateMixEnd(SprigganGameController parent, float time, int secondsElapsed) : base(parent, time) {
             this.secondsElapsed = secondsElapsed;
         }
-        public override void Handle(InputSignal inputType) {
-            if (inputType.type == Inputs.MixEnd)
+        public override void Handle(InputSignal signal) {
+            if (signal.type == Inputs.MixEnd)
             {
-                int seconds = (int)inputType.payload;
+                int seconds = (int)signal.payload;
 
                 // -1 accepts any stop time; otherwise the timer value must match exactly. A wrong
                 // time also advances to the next advice.
                 if (secondsElapsed == -1 || secondsElapsed == seconds)
-                    parent.Correct(inputType);
+                    parent.Correct(signal);
                 else
-                    parent.Wrong(inputType, true);
+                    parent.Wrong(signal, true);
             }
-            else if (inputType.type != Inputs.MixStart) {
-                parent.Wrong(inputType);
+            else if (signal.type != Inputs.MixStart) {
+                parent.Wrong(signal);
             }
         }
         public override void Update() {}
@@ -159,12 +159,12 @@ public partial class SprigganGameController : SingletonBehaviour<SprigganGameCon
         public StateIngredient(SprigganGameController parent, float time, int ingredient) : base(parent, time) {
             this.ingredient = ingredient;
         }
-        public override void Handle(InputSignal inputType) {
+        public override void Handle(InputSignal signal) {
             // Payload must be a boxed int, or the cast throws.
-            if (inputType.type == Inputs.Ingredient && (int)inputType.payload == ingredient)
-                parent.Correct(inputType);
+            if (signal.type == Inputs.Ingredient && (int)signal.payload == ingredient)
+                parent.Correct(signal);
             else
-                parent.Wrong(inputType);
+                parent.Wrong(signal);
         }
         public override void Update() {}
         public override void TimedOut() {

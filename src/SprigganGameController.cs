@@ -39,11 +39,11 @@ public partial class SprigganGameController : SingletonBehaviour<SprigganGameCon
     }
 
     /// <summary>
-    /// Boxes with keep set pass autoclose 0; all others pass -1.
+    /// Boxes with keep set pass autoclose 0; all others pass WAIT_FOR_KEYS.
     /// </summary>
     Coroutine Box(string key, bool keep = false, Vector2 position = new Vector2())
     {
-        return StartCoroutine(MessageFacade.Instance.SetInfoBox(this.Translation(key), Params.Put(new object[]{"tutorial", true, "keep", keep, "autoclose", keep?0f:-1f, "position", position})));
+        return StartCoroutine(MessageFacade.Instance.SetInfoBox(this.Translation(key), Params.Put(new object[]{"tutorial", true, "keep", keep, "autoclose", keep?0f:MessageFacade.WAIT_FOR_KEYS, "position", position})));
     }
 
     IEnumerator StartTutorial()
@@ -218,15 +218,15 @@ public partial class SprigganGameController : SingletonBehaviour<SprigganGameCon
     /// and INGREDIENT need an int payload, and a null one throws when unboxed. Unlisted types give
     /// null.
     /// </summary>
-    public static SprigganState BuildState(float time, S type, object payload=null)
+    public static SprigganState BuildState(float time, StateType type, object payload=null)
     {
         switch(type)
         {
-            case S.WAIT:      return new StateWaiting(SingletonBehaviour<SprigganGameController>.Instance, time);
-            case S.FIRE:      return new StateFire(SingletonBehaviour<SprigganGameController>.Instance, time);
-            case S.MIXSTART:  return new StateMixStart(SingletonBehaviour<SprigganGameController>.Instance, time);
-            case S.MIXEND:    return new StateMixEnd(SingletonBehaviour<SprigganGameController>.Instance, time, (int)payload);
-            case S.INGREDIENT:return new StateIngredient(SingletonBehaviour<SprigganGameController>.Instance, time, (int)payload);
+            case StateType.WAIT:      return new StateWaiting(SingletonBehaviour<SprigganGameController>.Instance, time);
+            case StateType.FIRE:      return new StateFire(SingletonBehaviour<SprigganGameController>.Instance, time);
+            case StateType.MIXSTART:  return new StateMixStart(SingletonBehaviour<SprigganGameController>.Instance, time);
+            case StateType.MIXEND:    return new StateMixEnd(SingletonBehaviour<SprigganGameController>.Instance, time, (int)payload);
+            case StateType.INGREDIENT:return new StateIngredient(SingletonBehaviour<SprigganGameController>.Instance, time, (int)payload);
         }
         return null;
     }

@@ -31,24 +31,24 @@ public class CookingTests : Harness
 		var fish = Button<CookingIngredientElement>("Fish");
 		var mix = Button<CookingMix>("MixButton");
 		var fire = Button<CookingFire>("FireButton");
-		bool Moves(G.S type, object want, CookingBehaviour who, G.Inputs input, object payload)
+		bool Moves(G.StateType type, object want, CookingBehaviour who, G.Inputs input, object payload)
 		{
 			var state = game.State = G.BuildState(5, type, want);
 			game.SendSignal(new G.InputSignal(who, input, payload));
 			return game.State != state;
 		}
-		Assert.False(Moves(G.S.WAIT, null, fire, G.Inputs.FireOn, 0));
+		Assert.False(Moves(G.StateType.WAIT, null, fire, G.Inputs.FireOn, 0));
 		Assert.Equal(-1, game.Score);
-		Assert.False(Moves(G.S.INGREDIENT, Ingredients.Carrot, fish, G.Inputs.Ingredient, Ingredients.Fish));
-		Assert.True(Moves(G.S.INGREDIENT, Ingredients.Fish, fish, G.Inputs.Ingredient, Ingredients.Fish));
-		Assert.False(Moves(G.S.MIXSTART, null, fire, G.Inputs.FireOn, 0));
-		Assert.False(Moves(G.S.FIRE, null, mix, G.Inputs.MixStart, 0));
-		Assert.True(Moves(G.S.FIRE, null, fire, G.Inputs.FireOn, 0));
+		Assert.False(Moves(G.StateType.INGREDIENT, Ingredients.Carrot, fish, G.Inputs.Ingredient, Ingredients.Fish));
+		Assert.True(Moves(G.StateType.INGREDIENT, Ingredients.Fish, fish, G.Inputs.Ingredient, Ingredients.Fish));
+		Assert.False(Moves(G.StateType.MIXSTART, null, fire, G.Inputs.FireOn, 0));
+		Assert.False(Moves(G.StateType.FIRE, null, mix, G.Inputs.MixStart, 0));
+		Assert.True(Moves(G.StateType.FIRE, null, fire, G.Inputs.FireOn, 0));
 		Assert.Equal(-4, game.Score);
-		Assert.False(Moves(G.S.MIXEND, 10, mix, G.Inputs.MixStart, 0));
-		Assert.True(Moves(G.S.MIXEND, -1, mix, G.Inputs.MixEnd, 4));
+		Assert.False(Moves(G.StateType.MIXEND, 10, mix, G.Inputs.MixStart, 0));
+		Assert.True(Moves(G.StateType.MIXEND, -1, mix, G.Inputs.MixEnd, 4));
 		Assert.Equal(-4, game.Score);
-		Assert.True(Moves(G.S.MIXEND, 10, mix, G.Inputs.MixEnd, 9));
+		Assert.True(Moves(G.StateType.MIXEND, 10, mix, G.Inputs.MixEnd, 9));
 		Assert.Equal(-5, game.Score);
 	}
 
@@ -60,7 +60,7 @@ public class CookingTests : Harness
 		new G.StateWaiting(game, 5).TimedOut();
 		Assert.Equal(0, game.Score);
 		Assert.False(AdviceList.Instance.WaitForComplete);
-		foreach (var type in new[] { G.S.FIRE, G.S.MIXSTART, G.S.MIXEND, G.S.INGREDIENT })
+		foreach (var type in new[] { G.StateType.FIRE, G.StateType.MIXSTART, G.StateType.MIXEND, G.StateType.INGREDIENT })
 		{
 			AdviceList.Instance.Reset();
 			G.BuildState(5, type, 0).TimedOut();
