@@ -17,21 +17,21 @@ public class Circle : MonoBehaviour
     private SpriteRenderer _renderer;
     private Vector2 pressPoint;
     private float minAngle;
-    private float cumulate;
+    private float currentAngle;
 
     public bool Adjusting { get; private set; }
 
     void Start()
     {
-        int QuantSlice = GetComponentInParent<CircleSettings>().SlicesCount;
+        int sliceCount = GetComponentInParent<CircleSettings>().SlicesCount;
         // Each layer doubles the slice count. With 8 slices, layer 0 has 45° steps and layer 2 has
         // 11.25° steps.
-        float totalSlices = QuantSlice * Mathf.Pow(2.0f, LayerId);
+        float totalSlices = sliceCount * Mathf.Pow(2.0f, LayerId);
         minAngle = 360.0f / totalSlices;
         selected = false;
-        // cumulate is still 0 here, so this turns the ring by StartingRotation slices.
-        cumulate = AddAngleModifier(cumulate, StartingRotation);
-        transform.localEulerAngles = new Vector3(0, 0, cumulate);
+        // currentAngle is still 0 here, so this turns the ring by StartingRotation slices.
+        currentAngle = AddAngleModifier(currentAngle, StartingRotation);
+        transform.localEulerAngles = new Vector3(0, 0, currentAngle);
         GlobalBehaviour<CursorHelper>.Instance.Reset();
     }
 
@@ -39,7 +39,7 @@ public class Circle : MonoBehaviour
 
     public void OnMultilevelMouseDown()
     {
-        pressPoint = (Vector2)IControl.mousePosition;
+        pressPoint = IControl.mousePosition;
         Adjusting = false;
         foreach (var circle in Circles)
             circle.selected = false;
@@ -116,23 +116,23 @@ public class Circle : MonoBehaviour
         Vector2 position = new Vector2(Screen.width / 2, Screen.height / 2);
 
         float oldAngle = Angle(position, pressPoint);
-        float newAngle = Angle(position, (Vector2)IControl.mousePosition);
+        float newAngle = Angle(position, IControl.mousePosition);
         // Takes the shortest signed difference, so a move from 170° to -170° counts as +20°, not
         // -340°.
         float angleDiff = MinAngle(newAngle, oldAngle);
         
-        cumulate += angleDiff;
+        currentAngle += angleDiff;
 
-        // Keeps cumulate within 0..360 for the slice rounding in AddAngleModifier.
-        if (cumulate < 0)
-            cumulate += 360f;
-        else if (cumulate > 360)
-            cumulate -= 360f;
+        // Keeps currentAngle within 0..360 for the slice rounding in AddAngleModifier.
+        if (currentAngle < 0)
+            currentAngle += 360f;
+        else if (currentAngle > 360)
+            currentAngle -= 360f;
 
-        transform.localEulerAngles = new Vector3(0, 0, cumulate);
+        transform.localEulerAngles = new Vector3(0, 0, currentAngle);
 
         // The press point moves every frame, so each difference is incremental.
-        pressPoint = (Vector2)IControl.mousePosition;
+        pressPoint = IControl.mousePosition;
     }
 
     public void OnMultilevelMouseUp()
@@ -144,12 +144,12 @@ public class Circle : MonoBehaviour
 
     private float AddAngleModifier(float start, float modifier)
     {
-        // Reads the field cumulate, not start. It rounds to the nearest slice, then adds modifier
-        // slices. For example, minAngle 45 and cumulate 100 give slice 2, since 10 < 22.5.
+        // Reads the field currentAngle, not start. It rounds to the nearest slice, then adds modifier
+        // slices. For example, minAngle 45 and currentAngle 100 give slice 2, since 10 < 22.5.
         // Modifier 1 then gives 135.
-        var number = (int)(cumulate / minAngle) + modifier;
+        var number = (int)(currentAngle / minAngle) + modifier;
 
-        if (cumulate % minAngle > minAngle * 0.5f)
+        if (currentAngle % minAngle > minAngle * 0.5f)
             number++;
         
         return number * minAngle;
@@ -175,8 +175,8 @@ public class Circle : MonoBehaviour
 
         var startTime = Time.time;
 
-        var startAngle = cumulate;
-        var endAngle = AddAngleModifier(cumulate, modifier);
+        var startAngle = currentAngle;
+        var endAngle = AddAngleModifier(currentAngle, modifier);
 
         while (true)
         {
@@ -187,7 +187,7 @@ public class Circle : MonoBehaviour
             {
                 // LerpAngle takes the short way, so 350 to 10 passes through 360.
                 var angle = Mathf.LerpAngle(startAngle, endAngle, time);
-                cumulate = angle;
+                currentAngle = angle;
                 transform.localEulerAngles = new Vector3(0, 0, angle);
             }
             else
@@ -197,8 +197,8 @@ public class Circle : MonoBehaviour
 
         // The final snap lands exactly on the slice even when the last frame stops short of time
         // 1.
-        cumulate = endAngle;
-        transform.localEulerAngles = new Vector3(0, 0, cumulate);
+        currentAngle = endAngle;
+        transform.localEulerAngles = new Vector3(0, 0, currentAngle);
 
         Adjusting = false;
     }

@@ -4,7 +4,7 @@ using UnityEngine;
 [RequireComponent(typeof(LineRenderer))]
 public class CircleDrawPath : MonoBehaviour
 {
-    private bool MouseEnabled;
+    private bool streetShown;
 
     private Vector3[] curvedPath;
     private LineRenderer lineRenderer;
@@ -44,9 +44,9 @@ public class CircleDrawPath : MonoBehaviour
         if (IControl.GetButtonDown("Help"))
             Suggest();
 
-        // Enabled copies MouseEnabled each frame. Any frame the hint shows marks the suggestion as
+        // Enabled copies streetShown each frame. Any frame the hint shows marks the suggestion as
         // used.
-        Enabled = MouseEnabled;
+        Enabled = streetShown;
         if (Enabled)
         {
             SingletonBehaviour<CircleSettings>.Instance.suggestionUsed = true;
@@ -61,18 +61,18 @@ public class CircleDrawPath : MonoBehaviour
         // The fade-out always starts from opaque white.
         lineRenderer.material.color = Color.white;
         yield return StartCoroutine(FadeTo(new Color(1, 1, 1, 0), 1.0f));
-        MouseEnabled = false;
+        streetShown = false;
     }
 
     public IEnumerator FadeTo(Color color, float time)
     {
-        float count = 0;
+        float elapsed = 0;
         Color startColor = lineRenderer.material.color;
         // A zero time skips the loop and sets the color at once.
-        while (count < time)
+        while (elapsed < time)
         {
-            lineRenderer.material.color = Color.Lerp(startColor, color, count / time);
-            count += Time.deltaTime;
+            lineRenderer.material.color = Color.Lerp(startColor, color, elapsed / time);
+            elapsed += Time.deltaTime;
             yield return false;
         }
 
@@ -89,7 +89,7 @@ public class CircleDrawPath : MonoBehaviour
         // Restarts the timers, so another request extends the display and fades in from the
         // current color.
         StopAllCoroutines();
-        MouseEnabled = true;
+        streetShown = true;
         StartCoroutine(FadeTo(Color.white, 1.0f));
         StartCoroutine(DisableStreet());
     }

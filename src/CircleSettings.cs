@@ -111,11 +111,11 @@ public class CircleSettings : SingletonBehaviour<CircleSettings>, ITranslatable
 		var result = new Dictionary<string, bool>();
 		// The choice dictionary is keyed by translated text, and SetChoice sets the picked entry
 		// to true.
-		result[ITranslatableExtension.Translation(this, "yes")] = false;
-		result[ITranslatableExtension.Translation(this, "no")] = false;
+		result[this.Translation("yes")] = false;
+		result[this.Translation("no")] = false;
 
 		yield return StartCoroutine(MessageFacade.Instance.SetChoice(result));
-		if (result[ITranslatableExtension.Translation(this, "yes")])
+		if (result[this.Translation("yes")])
 			yield return StartCoroutine(StartTutorialText());
 
 		enigmaFinished = false;
@@ -135,15 +135,15 @@ public class CircleSettings : SingletonBehaviour<CircleSettings>, ITranslatable
 
 	private IEnumerator TutorialText()
 	{
-		yield return Box(TutorialController.TranslationByPlatform(ITranslatableExtension.Translation(this), "tutorial2"));
-		yield return Box(TutorialController.TranslationByPlatform(ITranslatableExtension.Translation(this), "tutorial3"));
-		yield return Box(TutorialController.TranslationByPlatform(ITranslatableExtension.Translation(this), "tutorial4"));
+		yield return Box(TutorialController.TranslationByPlatform(this.Translation(), "tutorial2"));
+		yield return Box(TutorialController.TranslationByPlatform(this.Translation(), "tutorial3"));
+		yield return Box(TutorialController.TranslationByPlatform(this.Translation(), "tutorial4"));
 	}
 
 	private Coroutine Box(string key, bool keep = false)
 	{
-		return StartCoroutine(MessageFacade.Instance.SetInfoBox(ITranslatableExtension.Translation(this, key), 
-				Params.Put("tutorial", true, "keep", keep, "autoclose", keep ? 0f : -1f)));
+		return StartCoroutine(MessageFacade.Instance.SetInfoBox(this.Translation(key), 
+				Params.Put("tutorial", true, "keep", keep, "autoclose", keep ? 0f : MessageFacade.WAIT_FOR_KEYS)));
 	}
 
 	private IEnumerator GoBack()

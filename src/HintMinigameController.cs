@@ -47,11 +47,10 @@ public class HintMinigameController : SingletonBehaviour<HintMinigameController>
 	/// and can be sorted by angle.
 	/// </summary>
 	void BeforeFirstUpdate() {
-		var novo = Fragments.Select(e => e.GetComponentInChildren<SpawnCircleFragments>());
-		var ordenado = novo.OrderBy(e => e.transform.parent.eulerAngles.z);
-		var array = ordenado.ToArray();
+		var fragments = Fragments.Select(e => e.GetComponentInChildren<SpawnCircleFragments>());
+		var sorted = fragments.OrderBy(e => e.transform.parent.eulerAngles.z);
 
-		selectable = new SelectableManager<SpawnCircleFragments>(array);
+		selectable = new SelectableManager<SpawnCircleFragments>(sorted.ToArray());
 		selectable.onSelect += e => e.SetSoftSelected(true);
 		selectable.onDeselect += e => e.SetSoftSelected(false);
 		selectable.onClick += (e, l) => {
@@ -104,12 +103,12 @@ public class HintMinigameController : SingletonBehaviour<HintMinigameController>
 	{	
 		CurrentPuzzle = FindPuzzleInfos();
 		
-		Fragments = InitFragmentSelectable(CurrentPuzzle);
+		Fragments = CreateFragmentContainers(CurrentPuzzle);
 
 		ShuffleFragmentPositions(Fragments, CurrentPuzzle.complexity);
 	}
 	
-	GameObject[] InitFragmentSelectable(ConditionalPuzzle puzzle)
+	GameObject[] CreateFragmentContainers(ConditionalPuzzle puzzle)
 	{
 		GameObject[] result = new GameObject[puzzle.complexity];
 		
@@ -118,15 +117,15 @@ public class HintMinigameController : SingletonBehaviour<HintMinigameController>
 		for (int i = 0; i < puzzle.complexity; i++) 
 		{
 
-			GameObject fatherContainer = new GameObject();
-			fatherContainer.name = "FragmentCointainer"+i;
-			fatherContainer.transform.SetParent(transform);
+			GameObject container = new GameObject();
+			container.name = "FragmentCointainer"+i;
+			container.transform.SetParent(transform);
 
 			var fragment = CreateFragment (i, puzzle.complexity, sprite);
-			fragment.transform.parent = fatherContainer.transform;
-			result[i] = fatherContainer;
-			fatherContainer.transform.localPosition = Vector3.zero;
-			fatherContainer.transform.localScale = Vector3.one;
+			fragment.transform.parent = container.transform;
+			result[i] = container;
+			container.transform.localPosition = Vector3.zero;
+			container.transform.localScale = Vector3.one;
 		}
 		
 		return result;
@@ -150,12 +149,12 @@ public class HintMinigameController : SingletonBehaviour<HintMinigameController>
 	static List<float> GetFragmentsAngles(int numberOfFragments)
 	{
 		// Example: 4 fragments give 0, 90, 180 and 270 degrees.
-		var iniAngle= 360.0f/numberOfFragments;
+		var angleStep= 360.0f/numberOfFragments;
 		
 		var list = new List<float>();
 		for (int i = 0; i < numberOfFragments; i++) 
 		{
-			list.Add(iniAngle*i);
+			list.Add(angleStep*i);
 		}
 		
 		return list;
@@ -195,7 +194,7 @@ public class HintMinigameController : SingletonBehaviour<HintMinigameController>
 
 	GameObject CreateFragment(int pointIndex, int numberOfFragments, Sprite sprite, bool rotate = true)
 	{
-		var fragObject = (GameObject)Instantiate(FragmentPrefab);
+		var fragObject = Instantiate(FragmentPrefab);
 		fragObject.name = "Fragment"+pointIndex;
 		fragObject.transform.parent = transform;
 		
@@ -224,7 +223,7 @@ public class HintMinigameController : SingletonBehaviour<HintMinigameController>
 		curr.transform.parent.localEulerAngles = t1;
 
 
-		if(CheckCompletement()) {
+		if(IsCompleted()) {
 			State = StateMachine.Completed;
 			curr.BorderSelected = false;
 			newFragment.BorderSelected = false;
@@ -249,7 +248,7 @@ public class HintMinigameController : SingletonBehaviour<HintMinigameController>
 	/// Solved when every slice has the same world z rotation as the one before it, within 0.1
 	/// degrees.
 	/// </summary>
-	bool CheckCompletement ()
+	bool IsCompleted ()
 	{
 		for (int i = 1; i < Fragments.Length; i++) {
 			

@@ -58,10 +58,10 @@ public class HintSystem : MonoBehaviour
 
     private void StateChanged(object sender, System.EventArgs e)
     {
-        RefreshEnabled();
+        RefreshCurrentHint();
     }
 
-    private void RefreshEnabled()
+    private void RefreshCurrentHint()
     {
 
 
@@ -179,7 +179,7 @@ public class HintSystem : MonoBehaviour
         Vector3 originalPosition = Camera.main.transform.position;
         GameObject target = GameObject.Find(hint.SubjectName);
         Vector3 position = target.transform.position;
-        GameObject fairy = Instantiate(Fairy, position, Quaternion.identity) as GameObject;
+        GameObject fairy = Instantiate(Fairy, position, Quaternion.identity);
         GameObject fairyChild = fairy.transform.GetChild(0).gameObject;
         fairyChild.transform.localPosition += (Vector3)hint.Correction;
         fairyChild.transform.localScale = Vector3.zero;

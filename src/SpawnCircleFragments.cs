@@ -21,11 +21,11 @@ public class SpawnCircleFragments : MonoBehaviour {
     private PolygonCollider2D polygonCollider;
     private LineRenderer lineRenderer;
     private bool selected = false;
-    private float fragmentSize;
+    private float sliceAngle;
 
     void Start() {
         // Angle in radians of one slice, e.g. 8 points gives pi/4.
-        fragmentSize = (2 * Mathf.PI) / NumberOfPoints;
+        sliceAngle = (2 * Mathf.PI) / NumberOfPoints;
         meshFilter = GetComponent<MeshFilter>();
         meshRenderer = GetComponent<MeshRenderer>();
         meshFilter.mesh = CreateMesh();
@@ -60,7 +60,7 @@ public class SpawnCircleFragments : MonoBehaviour {
     }
 
     void FixRotation() {
-        float theta = PointIndex * fragmentSize;
+        float theta = PointIndex * sliceAngle;
 
         // Rotates back by the slice's own start angle so every slice lies at angle 0 in local
         // space.
@@ -78,8 +78,8 @@ public class SpawnCircleFragments : MonoBehaviour {
     Mesh CreateMesh() {
         var mesh = new Mesh();
 
-        float theta0 = PointIndex * fragmentSize;
-        float theta1 = (PointIndex + 1) * fragmentSize;
+        float theta0 = PointIndex * sliceAngle;
+        float theta1 = (PointIndex + 1) * sliceAngle;
 
         // One triangle from the centre: start edge point, centre, end edge point, in that order
         // for the collider path and outline.
@@ -105,7 +105,7 @@ public class SpawnCircleFragments : MonoBehaviour {
 
     public float CurrentAngle {
         get {
-            return (fragmentSize * PointIndex);
+            return (sliceAngle * PointIndex);
         }
     }
 
