@@ -58,7 +58,7 @@ public class Fish : SingletonBehaviour<Fish>
         int item = items[ItemIndex];
         string name = Translate.StringByIndex[item + 1];
 
-        int qnt = Global<PlayerState>.Instance.GetItem(item);
+        int count = Global<PlayerState>.Instance.GetItem(item);
         // Item 13 grants an achievement instead of being added to the inventory, and plays no item
         // sound.
         if (item == 13)
@@ -66,7 +66,7 @@ public class Fish : SingletonBehaviour<Fish>
         else
         {
             GlobalBehaviour<MusicManager>.Instance.PlaySound("item");
-            Global<PlayerState>.Instance.SetItem(item, qnt + 1);
+            Global<PlayerState>.Instance.SetItem(item, count + 1);
         }
 
         // The slot must be marked caught before NextItem runs, so that it is excluded from the

@@ -86,11 +86,11 @@ public class Fisherman : SingletonBehaviour<Fisherman> {
         GlobalBehaviour<MusicManager>.Instance.PlaySound("splash");
         // Holds the original fixedDeltaTime; scaling it with timeScale keeps physics steps in step
         // with the slow motion, e.g. timeScale 0.5 gives half the step.
-        var oldTimeScale = Time.fixedDeltaTime;
+        var originalFixedDeltaTime = Time.fixedDeltaTime;
         // Drops timeScale by 0.05 per frame until it is 0.2 or below, about 16 frames from 1.0.
         while (Time.timeScale > 0.2f) {
             Time.timeScale -= 0.05f;
-            Time.fixedDeltaTime = oldTimeScale * Time.timeScale;
+            Time.fixedDeltaTime = originalFixedDeltaTime * Time.timeScale;
             yield return 0;
         }
         yield return new WaitForSeconds(0.2f);
@@ -105,7 +105,7 @@ public class Fisherman : SingletonBehaviour<Fisherman> {
         // Time scale and fixed step are restored only after the fade, so a caller stopping this
         // coroutine early leaves the game slowed.
         Time.timeScale = 1f;
-        Time.fixedDeltaTime = oldTimeScale;
+        Time.fixedDeltaTime = originalFixedDeltaTime;
     }
 
     public IEnumerator FishEscaped() {

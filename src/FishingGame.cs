@@ -10,7 +10,7 @@ public class FishingGame : SingletonBehaviour<FishingGame>, ITranslatable {
     /// Shared limit for both meters: Fatigue runs 0..100 and Energy ends the round below -100
     /// (escape) or above 100 (capture).
     /// </summary>
-    const float MIN_LIMIT = 100;
+    const float LIMIT = 100;
 
     [Header("Fish Cursor Info")]
     public SpriteRenderer FishCursor;
@@ -81,9 +81,9 @@ public class FishingGame : SingletonBehaviour<FishingGame>, ITranslatable {
     }
 
     Coroutine Box(string key, bool keep = false) {
-        var translation = TutorialController.TranslationByPlatform(this.Translation(), key);
-        // Kept boxes use autoclose 0 and others -1, passed straight to the message facade.
-        return StartCoroutine( SingletonBehaviour<MessageFacade>.Instance.SetInfoBox(this.Translation(translation), Params.Put("tutorial", true, "keep", keep, "autoclose", keep ? 0f : -1f ) ) );
+        var platformKey = TutorialController.TranslationByPlatform(this.Translation(), key);
+        // Kept boxes use autoclose 0 and others WAIT_FOR_KEYS, passed straight to the message facade.
+        return StartCoroutine( SingletonBehaviour<MessageFacade>.Instance.SetInfoBox(this.Translation(platformKey), Params.Put("tutorial", true, "keep", keep, "autoclose", keep ? 0f : MessageFacade.WAIT_FOR_KEYS ) ) );
     }
 
     IEnumerator StartFishing() {
@@ -159,8 +159,8 @@ public class FishingGame : SingletonBehaviour<FishingGame>, ITranslatable {
         
         // Reaching the limit forces release: pulling stops and input is ignored until fatigue
         // drains back to 0.
-        if (Fatigue >= MIN_LIMIT) {
-            Fatigue = MIN_LIMIT;
+        if (Fatigue >= LIMIT) {
+            Fatigue = LIMIT;
             SingletonBehaviour<Fisherman>.Instance.PlayerFishingIdle();
             Drop.SetBool("pulling", true);
             State = StateMachine.Fatigued;
@@ -178,9 +178,9 @@ public class FishingGame : SingletonBehaviour<FishingGame>, ITranslatable {
     void UpdateView() {
         // Clamping here also keeps the bar scale within 0..1; the cursor moves up to 5.5 units
         // left at Energy 100.
-        Fatigue = Mathf.Clamp(Fatigue, 0, MIN_LIMIT);
-        FishCursor.transform.localPosition = Vector3.left * (Energy / MIN_LIMIT * 5.5f);
-        fatigueBar.transform.localScale = new Vector3(1, (MIN_LIMIT - Fatigue) / MIN_LIMIT, 1);
+        Fatigue = Mathf.Clamp(Fatigue, 0, LIMIT);
+        FishCursor.transform.localPosition = Vector3.left * (Energy / LIMIT * 5.5f);
+        fatigueBar.transform.localScale = new Vector3(1, (LIMIT - Fatigue) / LIMIT, 1);
     }
 
     void UpdateFisherStrength() {
@@ -215,11 +215,11 @@ public class FishingGame : SingletonBehaviour<FishingGame>, ITranslatable {
     }
 
     void CheckFishState() {
-        if (Energy < -MIN_LIMIT) {
+        if (Energy < -LIMIT) {
             State = StateMachine.Escaped;
             Drop.SetBool("pulling", false);
             StartCoroutine(FishEscaped());
-        } else if (Energy > MIN_LIMIT) {
+        } else if (Energy > LIMIT) {
             State = StateMachine.Captured;
             StartCoroutine(FishCaptured());
         }

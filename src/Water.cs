@@ -46,7 +46,7 @@ public class Water : MonoBehaviour
     public float WaterTop;
     public float WaterBottom = -5f;
 
-    GameObject splish;
+    GameObject splashInstance;
     // Use this for initialization
     void Start()
     {
@@ -96,18 +96,18 @@ public class Water : MonoBehaviour
             Vector3 splashpos = new Vector3(xpositions[index], ypositions[index] - 0.35f, 5);
             // Only one splash object exists at a time. Later hits still push the node but spawn no
             // particles.
-            if (splish == null)
+            if (splashInstance == null)
             {
-                splish = Instantiate(splash);
-                splish.transform.position = splashpos;
-                foreach (var ps in splish.GetComponentsInChildren<ParticleSystemRenderer>())
+                splashInstance = Instantiate(splash);
+                splashInstance.transform.position = splashpos;
+                foreach (var ps in splashInstance.GetComponentsInChildren<ParticleSystemRenderer>())
                 {
                     ps.sortingLayerID = SortingLayerID;
                     ps.sortingOrder = SortingLayerOrder - 1;
                 }
                 // Destroyed 0.3 s after the particles end. The field then compares equal to null,
                 // which allows the next splash.
-                Destroy(splish, splashTime + 0.3f);
+                Destroy(splashInstance, splashTime + 0.3f);
             }
         }
     }
@@ -293,7 +293,7 @@ public class Water : MonoBehaviour
             meshes[i].uv = uvs;
             meshes[i].triangles = tris;
 
-            meshobjects[i] = Instantiate(watermesh, Vector3.zero, Quaternion.identity) as GameObject;
+            meshobjects[i] = Instantiate(watermesh, Vector3.zero, Quaternion.identity);
             meshobjects[i].GetComponent<MeshFilter>().mesh = meshes[i];
 
             meshobjects[i].GetComponent<MeshRenderer>().sortingLayerID = SortingLayerID;
