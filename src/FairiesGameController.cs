@@ -23,10 +23,10 @@ public class FairiesGameController : SingletonBehaviour<FairiesGameController>, 
 		Ideas[SelectedIndex].Selected = true;
 		// -1 means the timer has not started yet; 0 means the time ran out.
 		ActualTime = -1;
-		StartCoroutine(StartEnima());
+		StartCoroutine(StartEnigma());
 	}
 
-	IEnumerator StartEnima()
+	IEnumerator StartEnigma()
 	{
 		yield return StartCoroutine(GetComponent<TutorialController>().StartTutorial());
 		StartCoroutine(Timing());
@@ -85,7 +85,7 @@ public class FairiesGameController : SingletonBehaviour<FairiesGameController>, 
 		int formattedFinalScore = (int)(finalScore*100);
 		formattedFinalScore = formattedFinalScore>0?formattedFinalScore:0;
 
-		var text = string.Format(ITranslatableExtension.Translation(this, "stats"), 
+		var text = string.Format(this.Translation("stats"), 
 			good.HandledCount, 
 			bad.HandledCount, bad.TotalCount,
 			sleep.HandledCount, sleep.TotalCount,
@@ -113,14 +113,14 @@ public class FairiesGameController : SingletonBehaviour<FairiesGameController>, 
 		yield return StartCoroutine(MessageFacade.Instance.SetInfoBox(this.Translation("finishOk"), Params.Put("tutorial", true, "keep", true, "autoclose", 0f)));
 		var choices = new Dictionary<string, bool>
 		{
-			{ ITranslatableExtension.Translation(this, "keep"), false },
-			{ ITranslatableExtension.Translation(this, "retry"), false }
+			{ this.Translation("keep"), false },
+			{ this.Translation("retry"), false }
 		};
 		yield return StartCoroutine(MessageFacade.Instance.SetChoice(choices));
-		if (choices[ITranslatableExtension.Translation(this, "retry")])
+		if (choices[this.Translation("retry")])
 		{
 			// A retry restarts the whole sequence, tutorial included, without teleporting away.
-			StartCoroutine(StartEnima());
+			StartCoroutine(StartEnigma());
 		}
 		else
 		{
@@ -135,13 +135,13 @@ public class FairiesGameController : SingletonBehaviour<FairiesGameController>, 
 		yield return StartCoroutine(MessageFacade.Instance.SetInfoBox(this.Translation("finishKo"), Params.Put("tutorial", true, "keep", true, "autoclose", 0f)));
 		var choices = new Dictionary<string, bool>
 		{
-			{ ITranslatableExtension.Translation(this, "yes"), false },
-			{ ITranslatableExtension.Translation(this, "no"), false }
+			{ this.Translation("yes"), false },
+			{ this.Translation("no"), false }
 		};
 		yield return StartCoroutine(MessageFacade.Instance.SetChoice(choices));
-		if (choices[ITranslatableExtension.Translation(this, "yes")])
+		if (choices[this.Translation("yes")])
 		{
-			StartCoroutine(StartEnima());
+			StartCoroutine(StartEnigma());
 		}
 		else
 		{

@@ -246,7 +246,7 @@ public class FairiesIdeas : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The base wait grows linearly from MinWaitTime to MaxWaitTime as the game clock advances,
+	/// The base wait shrinks linearly from MaxWaitTime to MinWaitTime as the time left runs out,
 	/// then a random extra of up to VariancePercent is added.
 	/// </summary>
 	float ExtractRandomWait ()
