@@ -18,7 +18,7 @@ public class CrowBehaviour : CharacterBehavior
         GlobalBehaviour<MusicManager>.Instance.PlaySound("flap");
 
         // Stores the start point so the return flight ends exactly where it began.
-        Vector3 actualPosition = transform.position;
+        Vector3 startPosition = transform.position;
         iTween.MoveTo(gameObject, iTween.Hash("position", position, "time", 2.5f, "easeType", iTween.EaseType.linear));
 
         yield return new WaitForSeconds(2f);
@@ -26,7 +26,7 @@ public class CrowBehaviour : CharacterBehavior
         yield return new WaitForSeconds(1f);
         animator.SetInteger("state", 3);
 
-        iTween.MoveTo(gameObject, iTween.Hash("position", actualPosition, "time", 2.5f, "easeType", iTween.EaseType.linear));
+        iTween.MoveTo(gameObject, iTween.Hash("position", startPosition, "time", 2.5f, "easeType", iTween.EaseType.linear));
 
         yield return StartCoroutine(Cover.Instance.FadeOut(1f));
         yield return new WaitForSeconds(0.6f);

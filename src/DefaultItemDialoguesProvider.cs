@@ -7,10 +7,10 @@ public class DefaultItemDialoguesProvider : MonoBehaviour, ITranslatable {
 	public IEnumerator StandardItemMessage() {
 		
 		// An item's dialogue counter is variable item + 200. For example, item 5 uses V[205].
-		string currentItem = (Global<Interpreter>.Instance.GetItem() + 200).ToString();
+		string counterVariable = (Global<Interpreter>.Instance.GetItem() + 200).ToString();
 		string currentItemID = Global<Interpreter>.Instance.GetItem().ToString();
 		
-		int dialogueCounter = Evaluator.EvalMember("V["+currentItem+"]") + 1;
+		int dialogueCounter = Evaluator.EvalMember("V["+counterVariable+"]") + 1;
 		string currentKey;
 		// Counter values 1–100 pick "DefaultItem<id>_n" lines and values above 100 pick generic
 		// lines (101 gives DefaultGeneric1). When either set runs out, the counter jumps to the
@@ -20,17 +20,17 @@ public class DefaultItemDialoguesProvider : MonoBehaviour, ITranslatable {
 			
 			//If we already gone through all the defined generic messages, we will create a new circular dialogue
 			if (this.Translation().ContainsKey(currentKey)) {
-				Evaluator.EvalOperation("V["+currentItem+"]+=1");	
+				Evaluator.EvalOperation("V["+counterVariable+"]+=1");	
 			} else {
-				Evaluator.EvalOperation("V["+currentItem+"]=1");
+				Evaluator.EvalOperation("V["+counterVariable+"]=1");
 				currentKey = "DefaultItem"+currentItemID+"_1";
 			}
 		} else {
 			currentKey = "DefaultItem"+currentItemID+"_"+dialogueCounter;
 			if (this.Translation().ContainsKey(currentKey))
-				Evaluator.EvalOperation("V["+currentItem+"]+=1");
+				Evaluator.EvalOperation("V["+counterVariable+"]+=1");
 			else {
-				Evaluator.EvalOperation ("V["+currentItem+"]=101");
+				Evaluator.EvalOperation ("V["+counterVariable+"]=101");
 				currentKey = "DefaultGeneric1";
 			}
 		}

@@ -35,13 +35,13 @@ public class GameOver : MonoBehaviour {
 		Interpreter.Instance.SetSwitch(770, 1);
 		
 		// Centred on the camera, keeping the prefab's own z.
-		GameObject destroy = Instantiate(Crush) as GameObject;
-		destroy.transform.position = new Vector3(Camera.main.transform.position.x,
+		GameObject crush = Instantiate(Crush);
+		crush.transform.position = new Vector3(Camera.main.transform.position.x,
 		                    					Camera.main.transform.position.y,
-		                    					destroy.transform.position.z);
+		                    					crush.transform.position.z);
 		                    					
 		GlobalBehaviour<MusicManager>.Instance.PlaySound("glass_crash");
-		yield return StartCoroutine(destroy.GetComponent<BreakBuild>().Explode());
+		yield return StartCoroutine(crush.GetComponent<BreakBuild>().Explode());
 
 		yield return new WaitForSeconds(1.5f);
 		// Not awaited, so the camera tween overlaps the wait and the message fade-in.
@@ -55,7 +55,7 @@ public class GameOver : MonoBehaviour {
 		yield return new WaitForSeconds(0.5f);
 		GlobalBehaviour<MusicManager>.Instance.PlaySound("mushroom");
 		
-		GameObject particles = Instantiate(Particles) as GameObject;
+		GameObject particles = Instantiate(Particles);
 		GlowingSprite glowingSprite = particles.GetComponent<GlowingSprite>();
 		SpriteRenderer playerRenderer = GetComponent<SpriteRenderer>();
 		yield return StartCoroutine(glowingSprite.EnableOn(playerRenderer, 0.5f, true));

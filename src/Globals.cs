@@ -29,8 +29,7 @@ public class Globals : Global<Globals>
 	{
 		get
 		{
-			var p = Player;
-			return p != null ? player.SpriteObject : null;
+			return Player != null ? player.SpriteObject : null;
 		}
 	}
 

@@ -8,18 +8,18 @@ public class Icons : SingletonBehaviour<Icons>
 	private string subjectName;
 	private GameObject subject;
 	
-	private SpriteRenderer sprite;
+	private SpriteRenderer spriteRenderer;
 	private Animator animator;
 
-	private Vector3 position;
+	private Vector3 offset;
 
 	public override void Awake()
 	{
 		base.Awake();
-		sprite = GetComponentInChildren<SpriteRenderer>();
+		spriteRenderer = GetComponentInChildren<SpriteRenderer>();
 		// The icon starts fully transparent and is made transparent again on every active scene
 		// change.
-		sprite.material.color = new Color(1, 1, 1, 0);
+		spriteRenderer.material.color = new Color(1, 1, 1, 0);
 		animator = GetComponentInChildren<Animator>();
 
 		SceneManager.activeSceneChanged += SceneChanged;
@@ -27,7 +27,7 @@ public class Icons : SingletonBehaviour<Icons>
 
 	private void SceneChanged(Scene from, Scene to)
 	{
-		sprite.material.color = new Color(1, 1, 1, 0);
+		spriteRenderer.material.color = new Color(1, 1, 1, 0);
 	}
 
 	private void OnDestroy()
@@ -48,7 +48,7 @@ public class Icons : SingletonBehaviour<Icons>
 		if(Global<Interpreter>.Instance.Idling)
 		{
 			SetIconId(0);
-			sprite.material.color = new Color(1, 1, 1, 0);
+			spriteRenderer.material.color = new Color(1, 1, 1, 0);
 			return;
 		}
 
@@ -63,13 +63,13 @@ public class Icons : SingletonBehaviour<Icons>
 		}
 		
 		if(subject != null)
-			transform.position = subject.transform.position + position;
+			transform.position = subject.transform.position + offset;
 	}
 
 	void SetIconId(int id)
 	{
 		// Id 0 means no icon, so the sprite is disabled.
-		sprite.enabled = id != 0;
+		spriteRenderer.enabled = id != 0;
 		animator.SetInteger("state", id);
 		icon = id;
 	}
@@ -98,7 +98,7 @@ public class Icons : SingletonBehaviour<Icons>
 			subject = Globals.PlayerSprite;
 
 			if(subject != null)
-				position = Vector3.up * subject.GetComponent<Renderer>().bounds.size.x / 2;
+				offset = Vector3.up * subject.GetComponent<Renderer>().bounds.size.x / 2;
 		}
 		else
 		{
@@ -112,7 +112,7 @@ public class Icons : SingletonBehaviour<Icons>
 				
 				// Without a MouseTrigger the offset is zero, placing the icon at the subject's
 				// origin.
-				position = mouseTrigger != null ? mouseTrigger.cursorPosition : new Vector2();
+				offset = mouseTrigger != null ? mouseTrigger.cursorPosition : new Vector2();
 			}
 		}
 	}

@@ -50,8 +50,7 @@ public class KissController : SingletonBehaviour<KissController> {
 		Global<Interpreter>.Instance.SetSwitch((int)GlobalSwitches.SwitchId.KISSPRINCESS, 1);
 		GameObject.Find("PrincessAwake").GetComponent<HideIf>().EvaluateCondition(null, null);
 		GameObject.Find("PrincessSleeping").GetComponent<HideIf>().EvaluateCondition(null, null);
-		GameObject player = Globals.PlayerSprite;
-		player.GetComponent<Renderer>().enabled = false;
+		Globals.PlayerSprite.GetComponent<Renderer>().enabled = false;
 		CameraFollow.Instance.ResetControl();
 
 		yield return new WaitForSeconds(2);

@@ -7,8 +7,8 @@ public class MouseTrigger : MonoBehaviour {
 
 	private void Start() {
 		InitCursorPosition();
-		// Hard mode needs the Difficulty key present with value 1.
-		isGameHardMode = PlayerPrefs.HasKey("Difficulty") && PlayerPrefs.GetInt("Difficulty") == 1;
+		// Hard mode needs the Difficulty key present with value Hard.
+		isGameHardMode = PlayerPrefs.HasKey("Difficulty") && PlayerPrefs.GetInt("Difficulty") == (int)GameDifficulty.Hard;
 	}
 
 	protected virtual void InitCursorPosition() {

@@ -37,13 +37,13 @@ public class MushroomCutScene : MonoBehaviour
 		// If no switch is set yet, the player is shown the intro and sent to the first puzzle.
 		if (lastOne == -1)
 		{
-			StartCoroutine(AnimatePlayerExplaination());
+			StartCoroutine(AnimatePlayerExplanation());
 			return;
 		}
 		StartCoroutine(AnimateCircleAndTeleport(lastOne));
 	}
 
-	IEnumerator AnimatePlayerExplaination()
+	IEnumerator AnimatePlayerExplanation()
 	{
 		yield return new WaitForSeconds(2f);
 		var firstMessage = Translation.StringByIndex[0];

@@ -81,11 +81,11 @@ public class NaviMiddle : CharacterBehavior
 
     public IEnumerator NaviDisappear()
     {
-        var newPath = new Vector3[path.Length];
+        var reversedPath = new Vector3[path.Length];
         // Reversed copy, so the guide leaves the way it came. For example, [A, B, C] becomes [C,
         // B, A]. The path itself stays unchanged for NaviAppear.
-        for (int i = 0; i < path.Length; i++) newPath[path.Length - i - 1] = path[i];
-        iTween.MoveTo(gameObject, iTween.Hash("path", newPath, "easetype", "linear", "time", 2f));
+        for (int i = 0; i < path.Length; i++) reversedPath[path.Length - i - 1] = path[i];
+        iTween.MoveTo(gameObject, iTween.Hash("path", reversedPath, "easetype", "linear", "time", 2f));
         yield return new WaitForSeconds(2.5f);
     }
 
@@ -103,31 +103,31 @@ public class NaviMiddle : CharacterBehavior
         // Switches are checked latest first, so the most advanced barrier wins. Each destination
         // keeps a screen edge on a fixed bound. At 1920x1080 screenWidth is 17.78, so 10 - 8.89 =
         // 1.11 puts the right edge at x = 10, and 5.88 - 5 = 0.88 puts the top edge at y = 5.88.
-        GameObject subject;
+        GameObject barrier;
         Vector3 destination;
 
         // Se toma el viaje al que se accede por Navi
         if (Global<Interpreter>.Instance.GetSwitch(643) > 0)
         {
-            subject = GameObject.Find("RoviCastello");
+            barrier = GameObject.Find("RoviCastello");
             destination = new Vector3(originalCameraPosition.x, 6.88f - (screenHeight * 0.5f),
                 originalCameraPosition.z);
         }
         else if (Global<Interpreter>.Instance.GetSwitch(543) > 0)
         {
-            subject = GameObject.Find("RoviSpriggan");
+            barrier = GameObject.Find("RoviSpriggan");
             destination = new Vector3(10 - (screenWidth * 0.5f), -6.88f + (screenHeight * 0.5f),
                 originalCameraPosition.z);
         }
         else if (Global<Interpreter>.Instance.GetSwitch(461) > 0)
         {
-            subject = GameObject.Find("RoviFate");
+            barrier = GameObject.Find("RoviFate");
             destination = new Vector3(-10 + (screenWidth * 0.5f), 5.88f - (screenHeight * 0.5f),
                 originalCameraPosition.z);
         }
         else
         {
-            subject = GameObject.Find("RoviTritoni");
+            barrier = GameObject.Find("RoviTritoni");
             destination = new Vector3(10 - (screenWidth * 0.5f), 5.88f - (screenHeight * 0.5f),
                 originalCameraPosition.z);
         }
@@ -139,18 +139,18 @@ public class NaviMiddle : CharacterBehavior
         GlobalBehaviour<MusicManager>.Instance.PlaySound("mushroom");
         // Swapped before the colour fade so the barrier flashes white. The material change is
         // permanent.
-        subject.GetComponent<Renderer>().material = WhiteMaterial;
-        yield return StartCoroutine(Global<Globals>.Instance.FadeSpriteTo(subject, new Color(0.9f, 0.9f, 0.9f), 1f));
-        var destroy = Instantiate(Explode);
-        destroy.transform.parent = subject.transform;
+        barrier.GetComponent<Renderer>().material = WhiteMaterial;
+        yield return StartCoroutine(Global<Globals>.Instance.FadeSpriteTo(barrier, new Color(0.9f, 0.9f, 0.9f), 1f));
+        var explosion = Instantiate(Explode);
+        explosion.transform.parent = barrier.transform;
         // Not awaited. The fixed 0.15 + 1.85 s wait gives the explosion 2 s before it is
         // destroyed.
-        StartCoroutine(destroy.GetComponent<BreakBuild>().ExplodeObject());
+        StartCoroutine(explosion.GetComponent<BreakBuild>().ExplodeObject());
         yield return new WaitForSeconds(0.15f);
         GlobalBehaviour<MusicManager>.Instance.PlaySound("glass_break_little");
         yield return new WaitForSeconds(1.85f);
         yield return StartCoroutine(Cover.Instance.FadeTo(1f, new Color(1, 1, 1, 0f)));
-        Destroy(destroy);
+        Destroy(explosion);
         Global<PlayerState>.Instance.CommitLostItems();
         // Only the switch-643 barrier plays the extra sound and 2 s pause.
         if (Global<Interpreter>.Instance.GetSwitch(643) > 0)

@@ -150,11 +150,11 @@ public class PlayerController : MapEvent {
 
         // A mouse trigger under the cursor wins: the player walks to its Destination, and its
         // event starts on arrival.
-        var CurrentEvent = CharacterMouseTrigger.current;
+        var trigger = CharacterMouseTrigger.current;
         var mousePosition = Camera.main.ScreenToWorldPoint(IControl.mousePosition);
-        if (CurrentEvent != null) {
-            Vector3 goal = CurrentEvent.Destination;
-            onPlayerArrived = CurrentEvent.StartEvent();
+        if (trigger != null) {
+            Vector3 goal = trigger.Destination;
+            onPlayerArrived = trigger.StartEvent();
             agent.Stop();
             SetDestination(goal, mousePosition);
             CharacterMouseTrigger.current = null;

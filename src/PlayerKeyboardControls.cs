@@ -20,8 +20,7 @@ public class PlayerKeyboardControls : MonoBehaviour {
     {
         if (player.State == PlayerController.StateMachine.KeyboardControl)
         {
-            float actualSpeed = player.MoveSpeed * Time.deltaTime;
-            var deltaMovement = (Vector3)(player.InputAxis * actualSpeed);
+            var deltaMovement = (Vector3)(player.InputAxis * (player.MoveSpeed * Time.deltaTime));
             var navigation = player.agent.polyNav;
             var worldPos = (Vector2)transform.position;
             // Moves first, then checks the new position against the mesh.

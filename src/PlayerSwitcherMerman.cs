@@ -13,11 +13,10 @@ public class PlayerSwitcherMerman : MonoBehaviour {
 	/// The ActualPlayer index must be valid in both sprite arrays.
 	/// </summary>
 	void Start () {
-        var arm = armSprites[Global<PlayerState>.Instance.ActualPlayer];
+        var armSprite = armSprites[Global<PlayerState>.Instance.ActualPlayer];
         this.arm = GameObject.Find("arm");
-        this.arm.GetComponent<SpriteRenderer>().sprite = arm;
+        this.arm.GetComponent<SpriteRenderer>().sprite = armSprite;
 
-        var body = bodySprites[Global<PlayerState>.Instance.ActualPlayer];
-        GetComponent<SpriteRenderer>().sprite = body;
+        GetComponent<SpriteRenderer>().sprite = bodySprites[Global<PlayerState>.Instance.ActualPlayer];
 	}        
 }

@@ -18,8 +18,8 @@ public class UVMapApplier : MonoBehaviour {
 		int vertexCount = vertices.Length;
 		for (int i = 0; i < vertexCount; i++) {
           float vertex_x = vertices[i].x;
-          float vertex_z = vertices[i].y;
-			uvs[i].Set((vertex_x - min.x)/size.x, (vertex_z - min.y)/size.y);
+          float vertex_y = vertices[i].y;
+			uvs[i].Set((vertex_x - min.x)/size.x, (vertex_y - min.y)/size.y);
 		}
 		mesh.uv = uvs;
 		
