@@ -272,7 +272,7 @@ public class BalloonMessageController : MonoBehaviour
         // world space here.
         float xDelta = (position.LeftSide ? Margin : -Margin) / 100;
         float xCorrected = subjectPosition.x + xDelta;
-        tabRectTransform.position = (Vector2)new Vector2(xCorrected, tabRectTransform.position.y);
+        tabRectTransform.position = new Vector2(xCorrected, tabRectTransform.position.y);
 
         float downBound = -position.HalfMessageSize.x + Margin;
         float upperBound = +position.HalfMessageSize.x - Margin;

@@ -20,8 +20,8 @@ public class GameDifficultySwitcher : MonoBehaviour
         }
         else
         {
-            // Difficulty defaults to 0 when nothing is saved.
-            dropdown.value = 0;
+            // Difficulty defaults to Easy when nothing is saved.
+            dropdown.value = (int)GameDifficulty.Easy;
         }
 
         // Added after restoring, so loading never writes back.

@@ -13,13 +13,13 @@ public class GnomesMinigameController : MonoBehaviour {
 	}
 
 	public void StartTutorial() {
-		StartCoroutine(StartExplaination());
+		StartCoroutine(StartExplanation());
 	}
 
-	IEnumerator StartExplaination ()
+	IEnumerator StartExplanation ()
 	{
 		EnableButtons(false);
-		yield return StartCoroutine (SingletonBehaviour<TutorialController>.Instance.StartExplaination ());
+		yield return StartCoroutine (SingletonBehaviour<TutorialController>.Instance.StartExplanation ());
 		EnableButtons(true);
 	}
 
@@ -39,8 +39,8 @@ public class GnomesMinigameController : MonoBehaviour {
 	}
 
 	void EnableButtons(bool value) {
-		foreach(var v in AllButtons) {
-			v.interactable = value;
+		foreach(var button in AllButtons) {
+			button.interactable = value;
 		}
 	}
 }

@@ -47,8 +47,8 @@ public class InGameMenu : MonoBehaviour
         Busy = true;
 
         // From the Settings scene, saving and music teardown are skipped.
-        bool teleportToMain = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "Settings";
-        if (teleportToMain)
+        bool fromGameScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "Settings";
+        if (fromGameScene)
         {
             if (SaveGame.Current != null) SaveSyncManager.Save();
             GlobalBehaviour<MusicManager>.Instance.FadeOut(0.8f);

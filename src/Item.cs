@@ -49,8 +49,8 @@ public class Item : MonoBehaviour
 		GetComponentInChildren<TMPro.TextContainer>().size = TextContainerSize;
 		buttonText.text = itemName;
 		
-		((Component)buttonText).GetComponent<Renderer>().sortingLayerID = _renderer.sortingLayerID;
-		((Component)buttonText).GetComponent<Renderer>().sortingOrder = _renderer.sortingOrder;
+		buttonText.GetComponent<Renderer>().sortingLayerID = _renderer.sortingLayerID;
+		buttonText.GetComponent<Renderer>().sortingOrder = _renderer.sortingOrder;
 		
 		// Items start inactive; Start runs only once, so later activation keeps this setup.
 		gameObject.SetActive(false);

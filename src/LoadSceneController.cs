@@ -96,8 +96,8 @@ public class LoadSceneController : SingletonBehaviour<LoadSceneController>
         CurrentState = newState;
 
         ConfirmMenu.gameObject.SetActive(false);
-        SetSceneEnabled(SelectingSlots.gameObject, false);
-        SetSceneEnabled(SlotDetail.gameObject, false);
+        SetButtonsInteractable(SelectingSlots.gameObject, false);
+        SetButtonsInteractable(SlotDetail.gameObject, false);
         eventSystem.enabled = true;
         switch (CurrentState)
         {
@@ -107,7 +107,7 @@ public class LoadSceneController : SingletonBehaviour<LoadSceneController>
                 eventSystem.enabled = false;
                 break;
             case StateMachine.Base:
-                SetSceneEnabled(SelectingSlots.gameObject, true);
+                SetButtonsInteractable(SelectingSlots.gameObject, true);
                 if (IControl.KeyboardEnabled)
                     EventSystemDefaultSelection.Evaluate(eventSystem, FirstActiveSelectingSlots);
                 break;
@@ -116,7 +116,7 @@ public class LoadSceneController : SingletonBehaviour<LoadSceneController>
                 LoadGame();
                 break;
             case StateMachine.Selected:
-                SetSceneEnabled(SlotDetail.gameObject, true);
+                SetButtonsInteractable(SlotDetail.gameObject, true);
                 if (IControl.KeyboardEnabled)
                     EventSystemDefaultSelection.Evaluate(eventSystem, FirstActiveSlotDetail);
                 break;
@@ -154,11 +154,11 @@ public class LoadSceneController : SingletonBehaviour<LoadSceneController>
         }
     }
 
-    void SetSceneEnabled(GameObject scene, bool enabled)
+    void SetButtonsInteractable(GameObject panel, bool interactable)
     {
-        var buttons = scene.GetComponentsInChildren<Button>();
+        var buttons = panel.GetComponentsInChildren<Button>();
         foreach (var button in buttons)
-            button.interactable = enabled;
+            button.interactable = interactable;
     }
 
     IEnumerator TransitionState(Vector2 destination, StateMachine final)

@@ -45,7 +45,7 @@ public class LoadingCanvas : GlobalBehaviour<LoadingCanvas> {
         SceneManager.activeSceneChanged -= OnSceneChanged;
     }
 
-    private void OnSceneChanged(Scene arg0, Scene arg1)
+    private void OnSceneChanged(Scene from, Scene to)
     {
         Enabled = false;
     }

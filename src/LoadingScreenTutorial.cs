@@ -43,10 +43,10 @@ public class LoadingScreenTutorial : MonoBehaviour, ITranslatable
             yield return 0;
 
             TextComponent.transform.position = new Vector3(TextComponent.transform.position.x, TextComponent.transform.position.y - 230f, 0);
-            var rect = TextComponent.transform.parent.GetComponent<RectMask2D>();
+            var mask = TextComponent.transform.parent.GetComponent<RectMask2D>();
             // Widens the parent mask vertically so the text stays visible as it scrolls up from
             // below.
-            rect.padding = new Vector4(rect.padding.x, -311f, rect.padding.z, -29f);
+            mask.padding = new Vector4(mask.padding.x, -311f, mask.padding.z, -29f);
             iTween.ValueTo(gameObject, iTween.Hash("from", TextComponent.transform.position, "to", new Vector3(TextComponent.transform.position.x, TextComponent.transform.position.y + 230, 0), "time", 4, "onupdatetarget", gameObject, "onupdate", "MoveGUIElement"));
             yield return new WaitForSeconds(5);
         }

@@ -3,7 +3,7 @@ using System.Collections;
 
 public class MenuClickOpener : MonoBehaviour {
 
-	private ItemsMenu _main_menu;
+	private ItemsMenu itemsMenu;
 
 	/// <summary>
 	/// Holding the mouse for one second opens the menu. StopCoroutine by name only stops coroutines
@@ -23,14 +23,14 @@ public class MenuClickOpener : MonoBehaviour {
 
 	IEnumerator WaitAndOpenMenu() {
 		yield return new WaitForSeconds (1f);
-		StartCoroutine (MainMenu.OpenMenu());
+		StartCoroutine (ItemsMenu.OpenMenu());
 	}
 
-	public ItemsMenu MainMenu
+	public ItemsMenu ItemsMenu
 	{
 		get
 		{
-			return _main_menu ?? (_main_menu = FindObjectOfType<ItemsMenu>());
+			return itemsMenu ?? (itemsMenu = FindObjectOfType<ItemsMenu>());
 		}
 	}
 

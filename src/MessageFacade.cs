@@ -47,7 +47,7 @@ public class MessageFacade : SingletonBehaviour<MessageFacade>
     }
 
 	// Get a child GameObject of MessageSystem by name, including inactive ones
-	private GameObject FindChildren(string name)
+	private GameObject FindChild(string name)
 	{
         RectTransform[] children = GetComponentsInChildren<RectTransform>(true);
         // Names match ordinally. If no child has that name, result is null and the next line
@@ -241,22 +241,22 @@ public class MessageFacade : SingletonBehaviour<MessageFacade>
     public GameObject InfoBox
     {
         // Looked up once and cached, including inactive children.
-        get { return infoBox = (infoBox==null ? FindChildren ("InfoBox") : infoBox); }
+        get { return infoBox = (infoBox==null ? FindChild ("InfoBox") : infoBox); }
     }
 
     public GameObject Message
     {
-        get { return message = (message==null ? FindChildren ("Message") : message); }
+        get { return message = (message==null ? FindChild ("Message") : message); }
     }
 
     private GameObject GlobalMessage
     {
-        get { return globalMessage = (globalMessage==null ? FindChildren("GlobalMessage") : globalMessage); }
+        get { return globalMessage = (globalMessage==null ? FindChild("GlobalMessage") : globalMessage); }
     }
 
     public GameObject Choices
     {
-        get { return choices = (choices==null ? FindChildren("Choices") : choices); }
+        get { return choices = (choices==null ? FindChild("Choices") : choices); }
     }
 
     /// <summary>

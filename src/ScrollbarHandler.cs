@@ -18,7 +18,7 @@ public class ScrollbarHandler : UISound {
 
 	float oldValue;
 	float timePassed;
-	float timeOut;
+	float repeatInterval;
 	float repeatDelay;
 
 	ButtonHelper[] buttonList;
@@ -40,7 +40,7 @@ public class ScrollbarHandler : UISound {
 		timePassed = 0;
 		// Key repeat follows the input module: one step first, then one every
 		// 1/inputActionsPerSecond seconds once repeatDelay has passed.
-		timeOut = 1/EventSystem.current.GetComponent<StandaloneInputModule>().inputActionsPerSecond;
+		repeatInterval = 1/EventSystem.current.GetComponent<StandaloneInputModule>().inputActionsPerSecond;
 		repeatDelay = EventSystem.current.GetComponent<StandaloneInputModule>().repeatDelay;
 	}
 	
@@ -67,11 +67,11 @@ public class ScrollbarHandler : UISound {
 				AutoScroll();
 			
 			timePassed+=Time.deltaTime;
-			if (timePassed >= timeOut + repeatDelay)
+			if (timePassed >= repeatInterval + repeatDelay)
 			{
-				// Subtracting timeOut rather than resetting keeps the repeat rate steady across
+				// Subtracting repeatInterval rather than resetting keeps the repeat rate steady across
 				// uneven frames.
-				timePassed-= timeOut;
+				timePassed-= repeatInterval;
 				AutoScroll();
 			}
 		}

@@ -32,12 +32,12 @@ public class TutorialController : SingletonBehaviour<TutorialController>, ITrans
 		// If the keys "yes" and "no" translate to the same text, the initializer throws on the
 		// duplicate key.
 		if(result[positive])
-			yield return StartCoroutine(StartExplaination());
+			yield return StartCoroutine(StartExplanation());
 		
 	}
 	
 	
-	public IEnumerator StartExplaination()
+	public IEnumerator StartExplanation()
 	{
 		foreach (var text in Texts)
 		{
@@ -67,8 +67,8 @@ public class TutorialController : SingletonBehaviour<TutorialController>, ITrans
 
 	private Coroutine Box(string key, bool keep = false)
 	{
-		// Kept boxes get autoclose 0, others -1.
-		return StartCoroutine(MessageFacade.Instance.SetInfoBox(this.Translation(key), Params.Put("tutorial", true, "keep", keep, "autoclose", keep ? 0 : -1f)));
+		// Kept boxes get autoclose 0, others WAIT_FOR_KEYS.
+		return StartCoroutine(MessageFacade.Instance.SetInfoBox(this.Translation(key), Params.Put("tutorial", true, "keep", keep, "autoclose", keep ? 0 : MessageFacade.WAIT_FOR_KEYS)));
 	}
 
 	T ITranslatable.GetComponent<T>()

@@ -16,14 +16,14 @@ public class VolumeSetter : MonoBehaviour {
 
 	public void SetVolume(float volume)
 	{
-		var audio = 10 * Mathf.Log(volume);
+		var decibels = 10 * Mathf.Log(volume);
 
 		// Floors the value at -80 dB. A slider at 0 would give negative infinity.
-		if (audio < -80)
+		if (decibels < -80)
 		{
-			audio = -80;
+			decibels = -80;
 		}
-		mixer.audioMixer.SetFloat(ParameterName, audio);
-		PlayerPrefs.SetFloat(ParameterName, audio);
+		mixer.audioMixer.SetFloat(ParameterName, decibels);
+		PlayerPrefs.SetFloat(ParameterName, decibels);
 	}
 }
