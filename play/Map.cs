@@ -1,7 +1,8 @@
 using UnityEngine;
 
 // The maps: Middle (the hub), FirstMap (a small map) and Princess (the castle, with its two teleports).
-// Later jobs add their parts through the partial methods at the end of each builder.
+// Hints and cutscenes (play/Hints.cs, play/Cutscenes.cs) add their parts through the partial methods
+// at the end of each builder.
 public static partial class Scenes
 {
 	static partial void MapHints();
