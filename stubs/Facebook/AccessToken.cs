@@ -8,13 +8,11 @@ namespace Facebook.Unity
         public static AccessToken CurrentAccessToken { get; internal set; }
 
         public string TokenString { get; private set; }
-        public string UserId { get; private set; }
 
         internal static int issued;
 
         internal AccessToken(string userId, DateTime now)
         {
-            UserId = userId;
             TokenString = "token-" + userId + "-" + (++issued);
         }
 

@@ -19,12 +19,10 @@ namespace Facebook.Unity
 
     public interface IAccessTokenRefreshResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 
     public interface IShareResult : IResult
     {
-        string PostId { get; }
     }
 
     internal class Result : ILoginResult, IAccessTokenRefreshResult, IShareResult

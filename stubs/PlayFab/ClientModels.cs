@@ -12,18 +12,9 @@ namespace PlayFab.ClientModels
     }
 
     [Serializable]
-    public class UserFacebookInfo
-    {
-        public string FacebookId;
-        public string FullName;
-    }
-
-    [Serializable]
     public class UserAccountInfo
     {
         public string PlayFabId;
-        public DateTime Created;
-        public UserFacebookInfo FacebookInfo;
     }
 
     public class LoginWithFacebookRequest
@@ -34,8 +25,6 @@ namespace PlayFab.ClientModels
 
     public class LoginResult
     {
-        public string PlayFabId;
-        public bool NewlyCreated;
     }
 
     public class GetAccountInfoRequest
@@ -54,7 +43,6 @@ namespace PlayFab.ClientModels
     public class GetUserDataResult
     {
         public Dictionary<string, UserDataRecord> Data;
-        public uint DataVersion;
     }
 
     public class UpdateUserDataRequest
@@ -64,6 +52,5 @@ namespace PlayFab.ClientModels
 
     public class UpdateUserDataResult
     {
-        public uint DataVersion;
     }
 }

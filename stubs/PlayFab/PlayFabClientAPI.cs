@@ -62,20 +62,14 @@ namespace PlayFab
             session = account.PlayFabId;
             var name = Facebook.Unity.FB.UserName(facebookId);
             Engine.Print("[playfab] " + (created ? "new account; " : "") + "signed in as " + (name == null ? account.PlayFabId : name + " (" + account.PlayFabId + ")"));
-            Answer(new LoginResult { PlayFabId = account.PlayFabId, NewlyCreated = created }, resultCallback);
+            Answer(new LoginResult(), resultCallback);
         }
 
         public static void GetAccountInfo(GetAccountInfoRequest request, Action<GetAccountInfoResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             var account = Session(errorCallback);
             if (account == null) return;
-            var info = new UserAccountInfo
-            {
-                PlayFabId = account.PlayFabId,
-                Created = account.Created,
-                FacebookInfo = new UserFacebookInfo { FacebookId = account.FacebookId, FullName = Facebook.Unity.FB.UserName(account.FacebookId) }
-            };
-            Answer(new GetAccountInfoResult { AccountInfo = info }, resultCallback);
+            Answer(new GetAccountInfoResult { AccountInfo = new UserAccountInfo { PlayFabId = account.PlayFabId } }, resultCallback);
         }
 
         public static void GetUserData(GetUserDataRequest request, Action<GetUserDataResult> resultCallback, Action<PlayFabError> errorCallback)
@@ -85,7 +79,7 @@ namespace PlayFab
             var data = new Dictionary<string, UserDataRecord>();
             foreach (var kv in account.Data)
                 data[kv.Key] = new UserDataRecord { Value = kv.Value.Value, LastUpdated = kv.Value.LastUpdated };
-            Answer(new GetUserDataResult { Data = data, DataVersion = account.DataVersion }, resultCallback);
+            Answer(new GetUserDataResult { Data = data }, resultCallback);
         }
 
         /// <summary>Writes the given keys (a null value removes one).</summary>
@@ -107,7 +101,7 @@ namespace PlayFab
             account.DataVersion++;
             store.Save();
             Engine.Print("[playfab] saved " + (request.Data == null ? 0 : request.Data.Count) + " keys of user data");
-            Answer(new UpdateUserDataResult { DataVersion = account.DataVersion }, resultCallback);
+            Answer(new UpdateUserDataResult(), resultCallback);
         }
 
         static PlayFabStore.Account Session(Action<PlayFabError> errorCallback)

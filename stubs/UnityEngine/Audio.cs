@@ -15,7 +15,7 @@ namespace UnityEngine
 		public float length { get; }
 	}
 
-	// Sound runs in unscaled time, as in Unity. A muted source prints nothing: nobody hears it.
+	// Sound runs in unscaled time, as in Unity.
 	public class AudioSource : Behaviour
 	{
 		float startedAt = -1f, oneShotUntil = -1f;
@@ -24,7 +24,6 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 
 		static float Now => Time.unscaledTime;
 		float Rate => Mathf.Abs(pitch) < 1e-4f ? 1e-4f : Mathf.Abs(pitch);
@@ -34,24 +33,12 @@ namespace UnityEngine
 			if (clip == null) return;
 			if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return; }
 			startedAt = Now;
-			if (!mute) Engine.Print("[sound] " + clip.name);
+			Engine.Print("[sound] " + clip.name);
 		}
 
 		public void Stop() { startedAt = -1f; oneShotUntil = -1f; }
 
 		bool ClipPlaying => startedAt >= 0f && clip != null && (loop || (Now - startedAt) * Rate < clip.length);
 		public bool isPlaying => isActiveAndEnabled && (ClipPlaying || Now < oneShotUntil);
-
-		// The playback position in the clip, in seconds.
-		public float time
-		{
-			get
-			{
-				if (!ClipPlaying) return 0f;
-				float t = (Now - startedAt) * Rate;
-				return loop && clip.length > 0 ? t % clip.length : t;
-			}
-			set { if (ClipPlaying) startedAt = Now - value / Rate; }
-		}
 	}
 }

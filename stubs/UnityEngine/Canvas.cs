@@ -73,7 +73,6 @@ namespace UnityEngine
 		[SerializeField] bool m_BlocksRaycasts = true;
 
 		public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
-		public bool interactable { get => m_Interactable; set => m_Interactable = value; }
 
 		internal static bool Allows(Transform t, bool forInteraction)
 		{

@@ -14,17 +14,13 @@ namespace UnityEngine
 		public GameObject gameObject => owner;
 		public Transform transform => owner.transform;
 		public override string name { get => owner.name; set => owner.name = value; }
-		public string tag { get => owner.tag; set => owner.tag = value; }
 		public bool CompareTag(string t) => owner.tag == t;
 
 		public T GetComponent<T>() => owner.GetComponent<T>();
-		public Component GetComponent(Type type) => owner.GetComponent(type);
 		public T[] GetComponents<T>() => owner.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-			owner.SendMessage(methodName, value, options);
 	}
 
 	public class Behaviour : Component
@@ -56,7 +52,6 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time) => Coroutines.invokes.Add(new Coroutines.Invocation { owner = this, method = methodName, at = Time.time + time, repeat = -1 });
 		public void InvokeRepeating(string methodName, float time, float repeatRate) =>
 			Coroutines.invokes.Add(new Coroutines.Invocation { owner = this, method = methodName, at = Time.time + time, repeat = repeatRate });
-		public void CancelInvoke() => Coroutines.invokes.RemoveAll(i => i.owner == this);
 		public void CancelInvoke(string methodName) => Coroutines.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
 	}
 }

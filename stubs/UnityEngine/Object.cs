@@ -30,15 +30,11 @@ namespace UnityEngine
 		public override bool Equals(object o) => o is Object u ? this == u : o == null && IsNull(this);
 		public override int GetHashCode() => id;
 
-		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, null);
+		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-			(T)Clone(original, null, (position, rotation));
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-			(T)Clone(original, parent, (position, rotation));
-		public static Object Instantiate(Object original) => Clone(original, null, null);
+			(T)Clone(original, (position, rotation));
 
-		static Object Clone(Object original, Transform parent, (Vector3, Quaternion)? place)
+		static Object Clone(Object original, (Vector3, Quaternion)? place)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -53,7 +49,6 @@ namespace UnityEngine
 			var map = new Dictionary<Object, Object>();
 			var clone = Cloner.CopyTree(source, map);
 			clone.name = source.name + "(Clone)";
-			if (parent != null) clone.transform.SetParent(parent, false);
 			if (place.HasValue) { clone.transform.position = place.Value.Item1; clone.transform.rotation = place.Value.Item2; }
 			Cloner.Remap(map);
 			Engine.Activate(clone);

@@ -9,10 +9,7 @@ namespace UnityEngine
 		internal static readonly List<Collider> all = new List<Collider>();
 		internal override void Attach(GameObject go) { base.Attach(go); all.Add(this); }
 
-		bool isEnabled = true;
-		public bool enabled { get => isEnabled; set => isEnabled = value; }
-
-		internal bool Live => !destroyed && isEnabled && gameObject != null && gameObject.activeInHierarchy;
+		internal bool Live => !destroyed && gameObject != null && gameObject.activeInHierarchy;
 		internal static IEnumerable<Collider> Active { get { all.RemoveAll(c => c.destroyed); return all.Where(c => c.Live).ToList(); } }
 
 		internal virtual Vector3 LocalCenter => Vector3.zero;
@@ -51,9 +48,6 @@ namespace UnityEngine
 		Vector3 force;
 
 		public Vector3 velocity { get; set; }
-		public float mass { get; set; } = 1f;
-		public bool useGravity { get; set; } = true;
-		public bool isKinematic { get; set; }
 
 		// The collider's centre in the world (the object's position without a collider).
 		Vector3 CenterOfMass
@@ -77,16 +71,12 @@ namespace UnityEngine
 			force += dir * (explosionForce * scale);
 		}
 
+		// A body of mass 1 under gravity.
 		internal void Step(float dt)
 		{
-			if (!isKinematic)
-			{
-				var v = velocity + force / mass * dt;
-				if (useGravity) v += Physics.gravity * dt;
-				velocity = v;
-			}
+			velocity = velocity + force * dt + Physics.gravity * dt;
 			force = Vector3.zero;
-			if (!isKinematic && velocity != Vector3.zero) transform.position += velocity * dt;
+			if (velocity != Vector3.zero) transform.position += velocity * dt;
 		}
 	}
 

@@ -34,18 +34,6 @@ namespace UnityEngine
 
 		public virtual bool OverlapPoint(Vector2 point) => WorldPaths().Count(p => Geometry2D.Inside(p, point)) % 2 == 1;
 
-		public virtual Bounds bounds
-		{
-			get
-			{
-				var pts = WorldPaths().SelectMany(p => p).ToList();
-				if (pts.Count == 0) return new Bounds(transform.position, Vector3.zero);
-				var b = new Bounds(new Vector3(pts[0].x, pts[0].y, transform.position.z), Vector3.zero);
-				foreach (var p in pts) b.Encapsulate(new Vector3(p.x, p.y, transform.position.z));
-				return b;
-			}
-		}
-
 		internal Vector2 World(Vector2 local) => transform.TransformPoint(new Vector3(local.x + offset.x, local.y + offset.y, 0));
 	}
 
@@ -114,7 +102,6 @@ namespace UnityEngine
 
 		internal override List<Vector2[]> WorldPaths() => new List<Vector2[]>();
 		public override bool OverlapPoint(Vector2 point) => (point - Center).sqrMagnitude <= WorldRadius * WorldRadius;
-		public override Bounds bounds => new Bounds(new Vector3(Center.x, Center.y, transform.position.z), new Vector3(WorldRadius * 2, WorldRadius * 2, 0));
 	}
 
 	public class Rigidbody2D : Component

@@ -71,16 +71,6 @@ namespace UnityEngine
 			}
 		}
 
-		// Bottom-left, top-left, top-right, bottom-right.
-		void GetLocalCorners(Vector3[] fourCornersArray)
-		{
-			var r = rect;
-			fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0);
-			fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0);
-			fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0);
-			fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0);
-		}
-
 		internal bool ContainsWorldPoint(Vector3 world)
 		{
 			var local = InverseTransformPoint(world);

@@ -81,16 +81,11 @@ namespace UnityEngine
 		}
 
 		public void SetFloat(string name, float value) => floats[name] = value;
-		public float GetFloat(string name) => floats.TryGetValue(name, out var f) ? f : 0f;
 		public void SetColor(string name, Color value) => colors[name] = value;
 		public Color GetColor(string name) => colors.TryGetValue(name, out var c) ? c : Color.clear;
 	}
 
-	public class Texture : Object
-	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
-	}
+	public class Texture : Object { }
 
 	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
@@ -103,23 +98,16 @@ namespace UnityEngine
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
 		{
 			w = width; h = height;
-			format = textureFormat;
 		}
-
-		public override int width { get => w; set { } }
-		public override int height { get => h; set { } }
-		public TextureFormat format { get; }
 
 		// Allocated on first use: placeholders' pixels stay blank (clear) until written.
 		Color[] Pixels => pixels ?? (pixels = new Color[w * h]);
 
-		public Color GetPixel(int x, int y) => Pixels[Mathf.Clamp(y, 0, h - 1) * w + Mathf.Clamp(x, 0, w - 1)];
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x >= 0 && x < w && y >= 0 && y < h) Pixels[y * w + x] = color;
 		}
 
-		public Color[] GetPixels() => (Color[])Pixels.Clone();
 		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
 		{
 			if (x < 0 || y < 0 || x + blockWidth > w || y + blockHeight > h)
@@ -137,7 +125,7 @@ namespace UnityEngine
 			pixels = (Color[])colors.Clone();
 		}
 
-		// Uploads to the GPU in Unity; the pixels here are already what GetPixel reads.
+		// Uploads to the GPU in Unity; the pixels here are already what GetPixels reads.
 		public void Apply() { }
 
 		// Copies the screen into the texture. Nothing is drawn here, so the screen reads as black.
@@ -166,9 +154,6 @@ namespace UnityEngine
 			this.pixelsPerUnit = pixelsPerUnit;
 			name = texture != null ? texture.name : "Sprite";
 		}
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-			new Sprite(texture, rect, pivot, pixelsPerUnit);
 
 		public Texture2D texture { get; }
 		public Rect rect { get; }
@@ -361,13 +346,9 @@ namespace UnityEngine
 			positions[index] = position;
 		}
 
-		public Color startColor { get; set; } = Color.white;
-		public Color endColor { get; set; } = Color.white;
-		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-
-		public float startWidth { get; set; } = 1f;
-		public float endWidth { get; set; } = 1f;
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+		// Colours and widths are not drawn here, and nothing reads them back.
+		public void SetColors(Color start, Color end) { }
+		public void SetWidth(float start, float end) { }
 
 		// Positions are in world space.
 		public override Bounds bounds
@@ -447,17 +428,13 @@ namespace UnityEngine
 		internal override string DefaultShader => "Particles/Default";
 	}
 
-	// Plays from the start (play on awake); Play and Stop act on the child systems too, as in Unity.
+	// Nothing is emitted or drawn here, so stopping changes nothing that can be seen.
 	[RequireComponent(typeof(ParticleSystemRenderer))]
 	public class ParticleSystem : Component
 	{
-		bool playing = true;
-
-		public bool isPlaying => playing && gameObject.activeInHierarchy;
 		public float startLifetime { get; set; } = 5f;
 
-		public void Play() { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.playing = true; }
-		public void Stop() { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.playing = false; }
+		public void Stop() { }
 	}
 
 	// No controllers here: the animator keeps the state last played and its parameters; there are no

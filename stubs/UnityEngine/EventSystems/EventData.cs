@@ -20,11 +20,8 @@ namespace UnityEngine.EventSystems
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public Vector2 position { get; set; }
-		public InputButton button { get; set; } = InputButton.Left;
 		public GameObject pointerPress { get; set; }
 	}
 
@@ -35,7 +32,6 @@ namespace UnityEngine.EventSystems
 		public int depth;
 		public int sortingLayer;
 		public int sortingOrder;
-		public Vector2 screenPosition;
 		public override string ToString() => gameObject == null ? "" : gameObject.name;
 	}
 

@@ -106,8 +106,6 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
-		public void AddListener(UnityAction call) => Runtime.Add(call);
-		public void RemoveListener(UnityAction call) => Runtime.Remove(call);
 		public void Invoke() => InvokeAll(Array.Empty<object>(), d => ((UnityAction)d)());
 	}
 
@@ -115,7 +113,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) => Runtime.Add(call);
-		public void RemoveListener(UnityAction<T0> call) => Runtime.Remove(call);
 		public void Invoke(T0 arg0) => InvokeAll(new object[] { arg0 }, d => ((UnityAction<T0>)d)(arg0));
 	}
 }

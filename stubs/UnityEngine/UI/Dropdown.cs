@@ -45,9 +45,6 @@ namespace UnityEngine.UI
 			if (m_CaptionText != null) m_CaptionText.text = data?.text ?? "";
 		}
 
-		public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
-		public void AddOptions(List<string> options) { foreach (var o in options) m_Options.Add(new OptionData(o)); RefreshShownValue(); }
-
 		protected override void Start() { base.Start(); RefreshShownValue(); }
 	}
 }

@@ -58,7 +58,7 @@ namespace UnityEngine.UI
 				if (!g.isActiveAndEnabled || !g.raycastTarget || !CanvasGroup.Allows(t, false) || !g.Hit(screen, canvas)) continue;
 				results.Add(new RaycastResult
 				{
-					gameObject = g.gameObject, module = this, depth = depth, screenPosition = screen,
+					gameObject = g.gameObject, module = this, depth = depth,
 					sortingLayer = SortingLayer.GetLayerValueFromID(canvas.sortingLayerID), sortingOrder = canvas.sortingOrder,
 				});
 			}

@@ -43,7 +43,6 @@ namespace UnityEngine.UI
 
 		public virtual void OnPointerDown(PointerEventData eventData)
 		{
-			if (eventData.button != PointerEventData.InputButton.Left) return;
 			if (IsInteractable() && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject, eventData);
 		}
 		// No transitions are drawn, so these only give subclasses their hook.
@@ -67,11 +66,7 @@ namespace UnityEngine.UI
 			m_OnClick.Invoke();
 		}
 
-		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (eventData.button != PointerEventData.InputButton.Left) return;
-			Press();
-		}
+		public virtual void OnPointerClick(PointerEventData eventData) => Press();
 
 		public virtual void OnSubmit(BaseEventData eventData) => Press();
 	}

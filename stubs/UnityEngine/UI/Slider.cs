@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI.Slider (value within minValue..maxValue, onValueChanged; no dragging).
+// Stand-in for Unity's UnityEngine.UI.Slider (value clamped to its serialized range, onValueChanged; no dragging).
 using System;
 using UnityEngine.Events;
 
@@ -13,17 +13,15 @@ namespace UnityEngine.UI
 		[SerializeField] float m_Value;
 		[SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
-		public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, false); } }
-		public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, false); } }
-		public float value { get => m_Value; set => Set(value, true); }
+		public float value { get => m_Value; set => Set(value); }
 		public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
-		void Set(float input, bool sendCallback)
+		void Set(float input)
 		{
 			float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
 			if (v == m_Value) return;
 			m_Value = v;
-			if (sendCallback) m_OnValueChanged.Invoke(v);
+			m_OnValueChanged.Invoke(v);
 		}
 	}
 }
